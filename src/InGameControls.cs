@@ -522,7 +522,7 @@ public class InGameControls : MonoBehaviour
 
 	void InitCurrentWeapon()
 	{
-		if (InGameWeaponManager.instance.GetCurrentWeapon().GetComponent<Gun>().weaponType == WeaponType.SniperRifle)
+		if (InGameWeaponManager.instance.GetCurrentWeapon().GetComponent<Gun>().weaponType == WeaponType.Sniper)
 		{
 			SetZoomMultiplier(2f, InGameWeaponManager.instance.GetCurrentWeapon().GetComponent<Gun>().GetAttributesWithUpgrades().maxZoom);
 		}
@@ -584,7 +584,7 @@ public class InGameControls : MonoBehaviour
 		{
 			swapWeaponsButton.SetActive(true);
 		}
-		if (InGameWeaponManager.instance.GetCurrentWeapon().weaponType == WeaponType.SniperRifle)
+		if (InGameWeaponManager.instance.GetCurrentWeapon().weaponType == WeaponType.Sniper)
 		{
 			charCam.camera.fieldOfView = 50f;
 			scopeView.SetActive(false);
@@ -643,7 +643,7 @@ public class InGameControls : MonoBehaviour
 	void DoReadyPositionStuff()
 	{
 		Director.instance.darkener.layer = LayerMask.NameToLayer ("Default");
-		if (InGameWeaponManager.instance.GetCurrentWeapon().weaponType == WeaponType.SniperRifle)
+		if (InGameWeaponManager.instance.GetCurrentWeapon().weaponType == WeaponType.Sniper)
 		{
 			scopeView.SetActive(true);
 			nightVisionButton.SetActive(true);

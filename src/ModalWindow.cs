@@ -101,9 +101,9 @@ public class ModalWindow : MonoBehaviour {
 			return;
 		}
 		bool showVideo = false;
-		// Small shortfalls, 10 Bucks or less or 200 Cash or less, also offer videos as a second
+		// Small shortfalls, 10 Gold or less or 200 Cash or less, also offer videos as a second
 		// way to earn it.
-		if(currency == Currency.Bucks && val <= 10){
+		if(currency == Currency.Gold && val <= 10){
 			showVideo = true;
 		}else if(currency == Currency.Cash && val <= 200){
 			showVideo = true;

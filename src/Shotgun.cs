@@ -81,8 +81,8 @@ public abstract class Shotgun : Gun
         // In bullet time, playback is forced to normal speed and one particle is emitted right
         // away, so the flash is still visible.
         if (bulletTime) {
-            newFlash.SetPlaybackSpeed(1f);
-            newFlash.EmitOne(true);
+            Utilities.SetPlaybackSpeed(newFlash, 1f);
+            Utilities.EmitOne(newFlash, true);
         }
 
         int shots = InGameWeaponManager.instance.GetNumShotsTaken();

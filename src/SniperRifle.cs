@@ -71,8 +71,8 @@ public abstract class SniperRifle : Gun
 
         // In bullet time, one particle is emitted at normal speed so the flash still shows.
         if (bulletTime) {
-            newFlash.SetPlaybackSpeed(1f);
-            newFlash.EmitOne(true);
+            Utilities.SetPlaybackSpeed(newFlash, 1f);
+            Utilities.EmitOne(newFlash, true);
         }
 
         int shots = InGameWeaponManager.instance.GetNumShotsTaken();

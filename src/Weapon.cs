@@ -1,12 +1,12 @@
 using UnityEngine;
 
 public enum WeaponType{
-	Pistol,
+	Handgun,
 	SMG,
 	Shotgun,
 	AssaultRifle,
 	Rifle,
-	SniperRifle
+	Sniper
 }
 
 public abstract class Weapon : MonoBehaviour, System.IComparable< Weapon  >{

@@ -1,0 +1,410 @@
+using System.Collections.Generic;
+using UnityEngine;
+using static SceneBuilder;
+
+/// <summary>
+/// The game's scenes and prefabs as Unity's scene and prefab files would hold them: the menu scene
+/// (kept across levels), the sceneCommonRoot prefab instantiated for each mission, and the blank
+/// levels the missions load.
+/// </summary>
+public static class GameScene {
+
+	/// <summary>
+	/// The build's scene list; the extra zones bundle adds the zone 2 and 3 levels.
+	/// </summary>
+	public static readonly string[] BuildLevels = { "MainMenu", "EmptyLevel", "Scene_01_Zombie", "BootcampScene", "MEP_DesertZombie", "TestScene" };
+
+	static Transform prefabs;
+
+	/// <summary>
+	/// The setting that points the game's server and content server endpoints at this machine.
+	/// </summary>
+	public static void PointAtServer(string baseUrl) {
+		foreach (string host in new[] { "http://game.example", "https://game.example", "https://content.example" }) {
+			WWW.hostMap[host] = baseUrl;
+		}
+	}
+
+	/// <summary>
+	/// Loads the menu scene, as the engine does when the game starts.
+	/// </summary>
+	public static void Load() {
+		EngineLoop.Reset();
+		Application.levelNames = new List<string>(BuildLevels);
+		Application.levelBuilder = BuildLevel;
+		prefabs = EngineLoop.CreatePrefab("Prefabs").transform;
+		BuildMenuScene();
+	}
+
+	// --- game data: the guns ---------------------------------------------------------------
+
+	static Gun[] BuildGuns() {
+		return new Gun[] {
+			GunPrefab<K98Sniper>("k98Sniper", "K98", WeaponType.Sniper, new[] { 1 }, new Price(0, 500), new GunAttributes(20f, 0.5f, 6f, 2.4f, 1.5f, 5, 0f, 60f, 30f)),
+			GunPrefab<BrowningSniper>("BrowningSniper", "Browning", WeaponType.Sniper, new[] { 1 }, new Price(0, 4000), new GunAttributes(24f, 0.55f, 7f, 2.3f, 1.4f, 5, 10f, 58f, 28f)),
+			GunPrefab<RangerSniper>("RangerSniper", "Ranger", WeaponType.Sniper, new[] { 1, 2 }, new Price(40, 9000), new GunAttributes(30f, 0.6f, 8f, 2.2f, 1.3f, 6, 20f, 55f, 26f)),
+			GunPrefab<TacticalSniper>("TacticalSniper", "Tactical", WeaponType.Sniper, new[] { 2 }, new Price(60, 0), new GunAttributes(36f, 0.65f, 9f, 2.1f, 1.2f, 6, 30f, 52f, 24f)),
+			GunPrefab<EliminatorSniper>("Eliminator", "Eliminator", WeaponType.Sniper, new[] { 2, 3 }, new Price(90, 0), new GunAttributes(44f, 0.7f, 10f, 2f, 1.1f, 7, 40f, 50f, 22f)),
+			GunPrefab<SpecialOpsSniper>("SpecialOpsSniper", "Special Ops", WeaponType.Sniper, new[] { 3 }, new Price(150, 0), new GunAttributes(55f, 0.8f, 12f, 1.8f, 1f, 8, 60f, 45f, 20f)),
+			GunPrefab<Punisher>("Punisher", "Punisher", WeaponType.Handgun, new[] { 1, 2 }, new Price(0, 1500), new GunAttributes(12f, 0.4f, 2f, 1.5f, 0.5f, 8, 0f, 40f, 15f)),
+			GunPrefab<Equalizer>("Equalizer", "Equalizer", WeaponType.Handgun, new[] { 2, 3 }, new Price(50, 0), new GunAttributes(18f, 0.45f, 2.5f, 1.4f, 0.45f, 10, 10f, 38f, 14f)),
+			GunPrefab<Retribution>("Retribution", "Retribution", WeaponType.Shotgun, new[] { 1, 2 }, new Price(0, 3000), new GunAttributes(25f, 0.3f, 2f, 2.5f, 1f, 6, 0f, 70f, 40f)),
+			GunPrefab<Intimidator>("Intimidator", "Intimidator", WeaponType.Shotgun, new[] { 2, 3 }, new Price(80, 0), new GunAttributes(32f, 0.35f, 2.5f, 2.3f, 0.9f, 8, 10f, 68f, 38f)),
+		};
+	}
+
+	static Gun GunPrefab<T>(string id, string name, WeaponType type, int[] zones, Price price, GunAttributes attrs) where T : Gun {
+		GameObject go = Obj(id, prefabs);
+		go.layer = LayerMask.NameToLayer("Gun");
+		T gun = Add<T>(go);
+		gun.weaponID = id;
+		gun.weaponName = name;
+		gun.weaponType = type;
+		gun.validZones = zones;
+		gun.price = price;
+		gun.baseAttributes = attrs;
+		gun.shopDisplayPrefab = Obj(id + "Display", prefabs);
+		Model<MeshRenderer>(gun.shopDisplayPrefab);
+		Model<MeshRenderer>(go);
+		GameObject bullet = Obj("bullet", prefabs);
+		Model<MeshRenderer>(bullet);
+		typeof(T).GetField("bulletPrefab").SetValue(gun, bullet);
+		return gun;
+	}
+
+	// --- prefabs ----------------------------------------------------------------------------
+
+	static GameObject BuyButtonSingle() {
+		GameObject go = Obj("BuyButtonSingle", prefabs);
+		BuyButtonSingle b = Add<BuyButtonSingle>(go);
+		b.buttonRoot = b.gold;
+		return go;
+	}
+
+	static MissionButton MissionButtonPrefab() {
+		return Child<MissionButton>(prefabs, "MissionButton");
+	}
+
+	static UpgradeCategoryButton CategoryButtonPrefab() {
+		return Child<UpgradeCategoryButton>(prefabs, "UpgradeCategoryButton");
+	}
+
+	/// <summary>
+	/// The zombie: body-part colliders on a bone hierarchy, with a variation for every difficulty.
+	/// </summary>
+	static Zombie ZombiePrefab() {
+		GameObject go = Obj("Zombie", prefabs);
+		Model<SkinnedMeshRenderer>(go);
+		go.AddComponent<Animator>();
+		go.AddComponent<Hackable>();
+		ZombieSlice slice = go.AddComponent<ZombieSlice>();
+		slice.bloodExplosion = Obj("bloodExplosion", prefabs);
+		slice.stump = Obj("stump", prefabs);
+		Zombie z = go.AddComponent<Zombie>();
+		int layer = LayerMask.NameToLayer("ZombieHitCollider");
+		Transform hips = Obj("Hips", go.transform, 0f, 0.9f, 0f).transform;
+		z.ragdollJoint = Obj("Hips_end", hips).transform;
+		z.torsoColl = Box(hips, "Spine", new Vector3(0f, 0.35f, 0f), new Vector3(0.4f, 0.6f, 0.25f), layer);
+		Transform neck = Obj("Neck", z.torsoColl.transform, 0f, 0.3f, 0f).transform;
+		z.headColl = Sphere(neck, "Head", new Vector3(0f, 0.15f, 0f), 0.13f, layer);
+		Collider[] arms = Limb(z.torsoColl.transform, "Right", 0.26f, 0.25f, -0.28f, 0.09f, layer);
+		z.rArmColl = arms[0]; z.rForearmColl = arms[1]; z.rHandColl = arms[2];
+		arms = Limb(z.torsoColl.transform, "Left", -0.26f, 0.25f, -0.28f, 0.09f, layer);
+		z.lArmColl = arms[0]; z.lForearmColl = arms[1]; z.lHandColl = arms[2];
+		Collider[] legs = Limb(hips, "RightUp", 0.12f, -0.05f, -0.4f, 0.12f, layer);
+		z.rLegColl = legs[0]; z.rShinColl = legs[1]; z.rFootColl = legs[2];
+		legs = Limb(hips, "LeftUp", -0.12f, -0.05f, -0.4f, 0.12f, layer);
+		z.lLegColl = legs[0]; z.lShinColl = legs[1]; z.lFootColl = legs[2];
+		z.unseverables = new Collider[0];
+		go.AddComponent<ToRagdollOrNot>().bones = new Transform[] { neck, z.headColl.transform };
+		z.variations = new ZombieVariation[6];
+		for (int i = 0; i < 6; i++) {
+			z.variations[i] = new ZombieVariation();
+			z.variations[i].difficulty = (ZombieDifficulty)i;
+			z.variations[i].texture = new Texture2D(4, 4);
+		}
+		z.lods = new ZombieLOD[0];
+		return z;
+	}
+
+	/// <summary>
+	/// Upper part, lower part and end (hand or foot), each hanging below the last.
+	/// </summary>
+	static Collider[] Limb(Transform parent, string side, float x, float y, float step, float width, int layer) {
+		string[] names = side.EndsWith("Up") ? new[] { side + "Leg", side.Replace("Up", "") + "Leg", side.Replace("Up", "") + "Foot" } : new[] { side + "Arm", side + "ForeArm", side + "Hand" };
+		Collider[] parts = new Collider[3];
+		Transform at = parent;
+		for (int i = 0; i < 3; i++) {
+			Vector3 pos = i == 0 ? new Vector3(x, y, 0f) : new Vector3(0f, step, 0f);
+			parts[i] = Box(at, names[i], pos, new Vector3(width, -step, width), layer);
+			at = parts[i].transform;
+		}
+		return parts;
+	}
+
+	// --- the menu scene ---------------------------------------------------------------------
+
+	static void BuildMenuScene() {
+		GameObject root = Obj("MenuDirector");
+		root.SetActive(false);
+		Transform r = root.transform;
+
+		GameObject light = Obj("Light", r);
+		light.tag = "Light";
+		light.AddComponent<Light>();
+		GameObject menuCam = Obj("MenuCamera", r, 0f, 1.7f, 0f);
+		menuCam.tag = "MainCamera";
+		menuCam.AddComponent<Camera>();
+
+		GameObject managers = Obj("Managers", r);
+		Add<GameStateManager>(managers);
+		Add<WeaponsManager>(managers).guns = BuildGuns();
+		ExperienceManager em = Add<ExperienceManager>(managers);
+		Under(em.expLabRoot, em.expLabel);
+		Add<MissionManager>(managers);
+
+		MenuDirector md = root.AddComponent<MenuDirector>();
+		md.menusRoot = Obj("Menus", r);
+		Transform menus = md.menusRoot.transform;
+		UIRoot uiRoot = menus.gameObject.AddComponent<UIRoot>();
+		uiRoot.manualHeight = 720;
+		Add<UICamera>(Obj("UICamera", menus)).gameObject.AddComponent<Camera>();
+
+		md.openingSceneRoot = OpeningScenery(r);
+		md.openingRoot = Obj("Opening", menus);
+		md.playButton = Obj("playButton", md.openingRoot.transform);
+		Label(md.playButton.transform, "label", "Play");
+		md.optionsButton = Obj("optionsButton", md.openingRoot.transform);
+		Label(md.optionsButton.transform, "label", "Options");
+
+		md.optionsRoot = Obj("Options", menus);
+		Add<OptionsGUI>(md.optionsRoot);
+
+		md.lobbyRoot = Obj("Lobby", menus);
+		Lobby lobby = Add<Lobby>(md.lobbyRoot);
+		UIPagedView pages = Add<UIPagedView>(Obj("pages", md.lobbyRoot.transform));
+		lobby.primaryRoot.transform.parent = pages.transform;
+		lobby.secondaryRoot.transform.parent = pages.transform;
+		lobby.pagedView = pages;
+		lobby.gunStatsWindowPrimary = Stats(lobby.primaryRoot.transform, "gunStatsWindowPrimary");
+		lobby.gunStatsWindowSecondary = Stats(lobby.secondaryRoot.transform, "gunStatsWindowSecondary");
+
+		md.missionSelectRoot = Obj("MissionSelect", menus);
+		MissionSelect select = Add<MissionSelect>(md.missionSelectRoot);
+		select.missionButtonPrefab = MissionButtonPrefab().gameObject;
+		select.pages = new MissionPage[3];
+		for (int i = 0; i < 3; i++) {
+			MissionPage page = select.pages[i] = Child<MissionPage>(md.missionSelectRoot.transform, "Zone" + (i + 1));
+			Under(page.rightSidePanel, page.infoHeading, page.infoDesc, page.rewardGold, page.rewardCash, page.staminaUsed, page.equipmentStatus, page.playButton, page.fixEquipmentButton);
+			Under(page.blocker, page.blockerLabel, page.downloadButton);
+		}
+
+		md.missionCompleteRoot = Obj("Result", menus);
+		Add<MissionResult>(md.missionCompleteRoot);
+
+		md.weaponsRoot = Obj("Weapons", menus);
+		md.weaponsRoot.AddComponent<BackHandler>();
+		WeaponShop shop = Add<WeaponShop>(md.weaponsRoot);
+		shop.weaponButtonPrefab = Child<WeaponButton>(prefabs, "WeaponButton").gameObject;
+		shop.statsWindow = Stats(md.weaponsRoot.transform, "statsWindow");
+
+		md.swapRoot = Obj("Swap", menus);
+		md.swapRoot.AddComponent<BackHandler>();
+		SwapWeapons swap = Add<SwapWeapons>(md.swapRoot);
+		swap.weaponButtonPrefab = shop.weaponButtonPrefab;
+		swap.statsWindow = Stats(md.swapRoot.transform, "statsWindow");
+
+		md.upgradeRoot = Obj("Upgrade", menus);
+		UpgradeWeapon upgrade = Add<UpgradeWeapon>(md.upgradeRoot);
+		upgrade.categoryButtonPrefab = CategoryButtonPrefab().gameObject;
+		upgrade.statsWindow = Stats(md.upgradeRoot.transform, "statsWindow");
+
+		md.coinStoreRoot = Obj("CoinStore", menus);
+		CoinStore store = md.coinStoreRoot.AddComponent<CoinStore>();
+		store.goldRoot = Obj("goldRoot", md.coinStoreRoot.transform);
+		store.cashRoot = Obj("cashRoot", md.coinStoreRoot.transform);
+		store.items = new CoinStoreItem[] {
+			CoinPack(store.goldRoot, "gold_small", "Pouch of Gold", 25, Currency.Gold),
+			CoinPack(store.goldRoot, "gold_medium", "Bag of Gold", 140, Currency.Gold),
+			CoinPack(store.goldRoot, "gold_large", "Chest of Gold", 300, Currency.Gold),
+			CoinPack(store.cashRoot, "cash_small", "Wad of Cash", 1000, Currency.Cash),
+			CoinPack(store.cashRoot, "cash_medium", "Stack of Cash", 6000, Currency.Cash),
+			CoinPack(store.cashRoot, "cash_large", "Vault of Cash", 13000, Currency.Cash),
+		};
+		Wire(store);
+
+		md.statusBarRoot = Obj("StatusBar", menus);
+		Add<StatusBar>(md.statusBarRoot);
+
+		md.loadingRoot = Obj("Loading", menus);
+		LoadingWindow loading = Add<LoadingWindow>(md.loadingRoot);
+		md.loadingRoot = loading.loadingRoot;
+		Under(loading.loadingRoot, loading.heading, loading.message, loading.progress);
+		md.loadProgress = loading.progress;
+
+		GameObject modal = Obj("Modal", menus);
+		ModalWindow mw = Add<ModalWindow>(modal);
+		Under(mw.modalRoot, mw.heading, mw.message, mw.button1GO, mw.button2GO);
+		Under(mw.button1GO, mw.button1label);
+		Under(mw.button2GO, mw.button2label);
+
+		GameObject tutorial = Obj("Tutorial", r);
+		TutorialManager tm = tutorial.AddComponent<TutorialManager>();
+		tm.message = new TutorialMessage();
+		tm.message.messageParent = Obj("messageParent", tutorial.transform);
+		Transform mp = tm.message.messageParent.transform;
+		tm.message.tutRoot = Obj("tutRoot", mp);
+		tm.message.tutPanel = Obj("tutPanel", tm.message.tutRoot.transform).AddComponent<UIPanel>();
+		tm.message.tutHeading = Label(tm.message.tutRoot.transform, "tutHeading");
+		tm.message.tutLabel = Label(tm.message.tutRoot.transform, "tutLabel");
+		tm.message.tutArrow = Obj("tutArrow", mp);
+		tm.message.tutArrowLabel = Label(tm.message.tutArrow.transform, "tutArrowLabel");
+
+		md.buyButtonSinglePrefab = BuyButtonSingle();
+		md.buyButtonDoublePrefab = Add<BuyButtonDouble>(Obj("BuyButtonDouble", prefabs)).gameObject;
+		md.sceneCommonRoot = SceneCommonRoot();
+		Wire(md);
+
+		foreach (GameObject screen in new[] { md.optionsRoot, md.lobbyRoot, md.missionSelectRoot, md.missionCompleteRoot, md.weaponsRoot, md.swapRoot, md.upgradeRoot, md.loadingRoot }) {
+			screen.SetActive(false);
+		}
+		root.SetActive(true);
+	}
+
+	static CoinStoreItem CoinPack(GameObject tab, string id, string name, int coins, Currency currency) {
+		GameObject go = Obj(id, tab.transform);
+		go.SetActive(false);
+		CoinStoreItem item = Add<CoinStoreItem>(go);
+		item.coinID = id;
+		item.coinName = name;
+		item.origNumCoins = coins;
+		item.currency = currency;
+		go.SetActive(true);
+		return item;
+	}
+
+	/// <summary>
+	/// The opening screen's scenery and its scripts.
+	/// </summary>
+	static GameObject OpeningScenery(Transform parent) {
+		GameObject scenery = Obj("OpeningScene", parent);
+		GameObject cam = Obj("OpeningCamera", scenery.transform, 0f, 2f, -10f);
+		cam.AddComponent<Camera>();
+		cam.AddComponent<OpeningCameraMove>();
+		Fogger fog = Add<Fogger>(Obj("Fog", scenery.transform));
+		fog.fogPrefab = Obj("fogPuff", prefabs);
+		Model<MeshRenderer>(fog.fogPrefab);
+		Model<MeshRenderer>(Obj("Water", scenery.transform, 0f, -1f, 20f)).gameObject.AddComponent<WaterMover>();
+		Model<MeshRenderer>(Obj("Deer", scenery.transform, -5f, 0f, 15f)).gameObject.AddComponent<DeerMove>();
+		scenery.AddComponent<Force60FPS>();
+		Add<ReadSceneNames>(scenery).scenes = BuildLevels;
+		return scenery;
+	}
+
+	// --- the per-mission rig ----------------------------------------------------------------
+
+	/// <summary>
+	/// The sceneCommonRoot prefab: Director with its controls, cameras and darkeners, the zombie
+	/// manager, the guns in play on the weapon camera rig, the preview and the bullet camera.
+	/// </summary>
+	static GameObject SceneCommonRoot() {
+		GameObject root = Obj("SceneCommonRoot", prefabs);
+		Transform r = root.transform;
+		Director director = root.AddComponent<Director>();
+		director.groundLayerMask = 1 << LayerMask.NameToLayer("T4MObj");
+		director.directionalLight = Obj("directionalLight", r).AddComponent<Light>();
+
+		GameObject player = Obj("PlayerCamera", r);
+		director.playerCamera = player.AddComponent<Camera>();
+		director.playerCamera.fieldOfView = 50f;
+		GameObject weaponCam = Obj("WeaponCamera", player.transform);
+		weaponCam.AddComponent<Camera>();
+		WeaponCamera rig = Add<WeaponCamera>(weaponCam);
+		rig.armsRoot.AddComponent<Animation>();
+		rig.weaponParent.transform.parent = rig.armsRoot.transform;
+		rig.idlePos.localPosition = new Vector3(0f, -0.3f, 0.4f);
+		rig.readyPos.localPosition = new Vector3(0f, -0.1f, 0.3f);
+		rig.armsRoot.transform.localPosition = rig.idlePos.localPosition;
+		Add<InGameWeaponManager>(Obj("InGameWeaponManager", r)).weaponCamera = rig;
+
+		director.darkener = Obj("darkener", player.transform);
+		Model<MeshRenderer>(director.darkener);
+		director.darkener.SetActive(false);
+
+		GameObject ui = Obj("InGameUI", r);
+		InGameControls controls = Add<InGameControls>(ui);
+		controls.charCam = player.transform;
+		controls.zombieCollisionLayer = 1 << LayerMask.NameToLayer("ZombieHitCollider");
+		controls.zoomButton.transform.localPosition = new Vector3(120f, 0f, 0f);
+		controls.nightVision = Obj("nightVision", controls.scopeView.transform).AddComponent<NightVision>();
+		controls.damageManager = Add<UIDamageManager>(Obj("damageManager", ui.transform));
+		controls.bulletPrefab = Obj("bulletMark", prefabs);
+		controls.audioListener = player.transform;
+		director.inGameControls = controls;
+
+		GameObject bulletCamRoot = Obj("BulletCamera", r);
+		BulletCamera bc = Add<BulletCamera>(bulletCamRoot);
+		director.bulletCamDarkener = Obj("bulletCamDarkener", bc.bulletCamera.transform);
+		Model<MeshRenderer>(director.bulletCamDarkener);
+		director.bulletCamDarkener.SetActive(false);
+
+		Model<MeshRenderer>(Obj("Tree", r, 20f, 0f, 30f)).gameObject.AddComponent<TreeBillboard>();
+		Model<MeshRenderer>(Obj("Billboard", r, -20f, 0f, 30f)).gameObject.AddComponent<FaceGameCamera>();
+		director.zombiePreview = Add<ZombiePreview>(Obj("ZombiePreview", r));
+		director.zombiePreview.zpRoot.AddComponent<Camera>();
+		Under(director.zombiePreview.zpRoot, director.zombiePreview.zpLabel, director.zombiePreview.skipButton);
+
+		ZombieManager zm = Add<ZombieManager>(Obj("ZombieManager", r));
+		zm.zombiePrefabs = new Zombie[] { ZombiePrefab() };
+		zm.zombieDamageBarPrefab = Child<ZombieDamageBar>(prefabs, "ZombieDamageBar");
+		zm.zombieDamageBarPrefab.gameObject.AddComponent<UISlider>();
+		zm.zombieBulletRenderer.AddComponent<UIRoot>().manualHeight = 256;
+		zm.zombieBulletRendererCamera = zm.zombieBulletRenderer.AddComponent<Camera>();
+		zm.zombieBulletRendererCamera.enabled = false;
+		zm.zombieBulletRenderer.SetActive(false);
+		foreach (string name in new[] { "bulletTexPrefab", "bloodMistCone", "gorePrefab", "headExplodePrefab" }) {
+			GameObject p = Obj(name, prefabs);
+			Model<MeshRenderer>(p);
+			typeof(ZombieManager).GetField(name).SetValue(zm, p);
+		}
+		zm.bloodExplosion = Obj("bloodExplosion", prefabs).AddComponent<ParticleSystem>();
+		Wire(director);
+		return root;
+	}
+
+	// --- the levels -------------------------------------------------------------------------
+
+	/// <summary>
+	/// A loaded level is blank: ground on the T4MObj layer under the mission's start point, and
+	/// SceneExtras with a hanging zombie on its rope.
+	/// </summary>
+	static void BuildLevel(string name) {
+		if (name == "EmptyLevel" || MenuDirector.instance == null || MenuDirector.instance.GetCurrentMission() == null) {
+			return;
+		}
+		Vector3 start = MenuDirector.instance.GetCurrentMission().setting.initialStartPoint;
+		GameObject level = Obj(name);
+		level.SetActive(false);
+		Model<MeshRenderer>(Box(level.transform, "Ground", new Vector3(start.x, start.y - 2.2f, start.z), new Vector3(400f, 1f, 400f), LayerMask.NameToLayer("T4MObj")).gameObject);
+
+		GameObject hanging = ((Zombie)Object.Instantiate(ZombiePrefab())).gameObject;
+		hanging.name = "HangingZombie";
+		hanging.transform.parent = level.transform;
+		Vector3 forward = Quaternion.Euler(0f, MenuDirector.instance.GetCurrentMission().setting.initialYRotation, 0f) * Vector3.forward;
+		hanging.transform.position = start + forward * 15f + Vector3.down * 1.2f;
+		hanging.transform.rotation = Quaternion.LookRotation(-forward);
+		hanging.AddComponent<Rigidbody>();
+		HangingZombie hz = hanging.AddComponent<HangingZombie>();
+		hz.zombie = hanging.GetComponent<Zombie>();
+		hz.neck = hz.zombie.headColl.transform.parent;
+		hz.ropeInsertionPoint = hz.neck;
+		hz.rope = Obj("Rope", level.transform, hanging.transform.position.x, hanging.transform.position.y + 3f, hanging.transform.position.z);
+		RopeDrawer rope = Add<RopeDrawer>(hz.rope);
+		rope.rope = hz.rope;
+		rope.ropeRenderer = hz.rope.AddComponent<TubeRenderer>();
+		rope.topOfRopeTrans = hz.rope.transform;
+		rope.ropeInsertionPoint = hz.neck;
+		Add<SceneExtras>(level).hangingZombie = hz;
+		level.SetActive(true);
+	}
+}

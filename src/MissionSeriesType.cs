@@ -1,0 +1,5 @@
+public enum MissionSeriesType {
+	NormalProgress,
+	Grind,
+	Special
+}

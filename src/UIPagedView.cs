@@ -1,0 +1,28 @@
+using UnityEngine;
+
+// A view whose pages are its child objects, in order; only the current page is active.
+public class UIPagedView : MonoBehaviour {
+
+	int totalPages;
+	int currentPage;
+
+	public int TotalPages {
+		get { return totalPages; }
+		set {
+			totalPages = value;
+			gotoPage( currentPage );
+		}
+	}
+
+	public void gotoPage( int page ) {
+		if ( page < 0 || page >= totalPages ) return;
+
+		currentPage = page;
+		int i = 0;
+		foreach ( Transform child in transform ) {
+			if ( i >= totalPages ) break;
+			child.gameObject.SetActive( i == currentPage );
+			i++;
+		}
+	}
+}

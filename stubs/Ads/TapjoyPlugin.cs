@@ -1,0 +1,46 @@
+// Stand-in for the Tapjoy plugin: the connect request succeeds on the engine's next frame tick
+// (so listeners added right after the request hear it); the offer wall is not opened: once
+// connected, ShowOffersWithCurrencyID reports the offers view closed at once.
+using System;
+using UnityEngine;
+
+public enum TapjoyViewType { OffersWebView }
+
+public static class TapjoyPlugin {
+	public static event Action connectCallSucceeded;
+	public static event Action connectCallFailed;
+	public static event Action showOffersFailed;
+	public static event Action<TapjoyViewType> viewClosed;
+
+	static bool connected;
+	static string userID;
+	static bool displayAdAutoRefresh;
+
+	public static void RequestTapjoyConnect(string appID, string secretKey) {
+		EngineLoop.onFrame -= Connect;
+		EngineLoop.onFrame += Connect;
+	}
+
+	static void Connect() {
+		EngineLoop.onFrame -= Connect;
+		connected = true;
+		if (connectCallSucceeded != null) connectCallSucceeded();
+	}
+
+	public static void SetUserID(string id) {
+		userID = id;
+	}
+
+	public static void EnableDisplayAdAutoRefresh(bool enable) {
+		displayAdAutoRefresh = enable;
+	}
+
+	public static void ShowOffersWithCurrencyID(string currencyID, bool enableCurrencySelector) {
+		if (!connected) {
+			if (showOffersFailed != null) showOffersFailed();
+			return;
+		}
+		Debug.Log("Tapjoy: offer wall for currency " + currencyID + " (not shown here)");
+		if (viewClosed != null) viewClosed(TapjoyViewType.OffersWebView);
+	}
+}

@@ -1,0 +1,60 @@
+// Stand-in for UnityEngine animation: Animator parameters with "Locomotion" root motion, and Animation clip queues.
+using System.Collections.Generic;
+
+namespace UnityEngine {
+	// Records parameters and the state last crossfaded to. Root motion carries the body forward at
+	// the "Locomotion" float (the walking speed in units per second).
+	public class Animator : Behaviour {
+		public bool applyRootMotion = true;
+
+		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+		string state;
+
+		public void SetFloat(string name, float value) { floats[name] = value; }
+		public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
+		public void SetBool(string name, bool value) { bools[name] = value; }
+		public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
+		// A trigger is a bool parameter that stays set until a transition would consume it.
+		public void SetTrigger(string name) { bools[name] = true; }
+		public void CrossFade(string stateName, float transitionDuration) { state = stateName; }
+
+		internal override void EngineUpdate() {
+			if (!enabled || !applyRootMotion) return;
+			transform.position += transform.forward * (GetFloat("Locomotion") * Time.deltaTime);
+		}
+	}
+
+	public class AnimationState {
+		public string name;
+		public float speed = 1f;
+		public float time;
+		// Clips carry no keys here; each plays for a second at speed 1.
+		public float length = 1f;
+
+		public AnimationState(string name) { this.name = name; }
+	}
+
+	// Plays queued clips one after another.
+	public class Animation : Behaviour {
+		readonly List<AnimationState> queue = new List<AnimationState>();
+		AnimationState current;
+
+		public AnimationState CrossFadeQueued(string animation) {
+			AnimationState s = new AnimationState(animation);
+			queue.Add(s);
+			return s;
+		}
+
+		internal override void EngineUpdate() {
+			if (!enabled) return;
+			if (current == null && queue.Count > 0) {
+				current = queue[0];
+				queue.RemoveAt(0);
+			}
+			if (current == null) return;
+			current.time += Time.deltaTime * current.speed;
+			if (current.time >= current.length) current = null;
+		}
+	}
+}
