@@ -77,8 +77,32 @@ public static class Commands {
 	}
 
 	/// <summary>
+	/// How far to turn the view to face a point: the change of heading (left/right) and of pitch
+	/// (up/down) in degrees, as a drag on lookAroundButton turns it.
+	/// </summary>
+	static string Direction(Transform view, Vector3 point) {
+		float turn = Wrap(Heading(point - view.position) - Heading(view.forward));
+		float tilt = Elevation(point - view.position) - Elevation(view.forward);
+		return string.Format(CultureInfo.InvariantCulture, "{0:0.00} {1} {2:0.00} {3}", Mathf.Abs(turn), turn < 0f ? "left" : "right", Mathf.Abs(tilt), tilt < 0f ? "down" : "up");
+	}
+
+	static float Heading(Vector3 d) {
+		return Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg;
+	}
+
+	static float Elevation(Vector3 d) {
+		return Mathf.Atan2(d.y, new Vector2(d.x, d.z).magnitude) * Mathf.Rad2Deg;
+	}
+
+	static float Wrap(float degrees) {
+		return ((degrees % 360f) + 540f) % 360f - 180f;
+	}
+
+	/// <summary>
 	/// The active labels' texts and the active sliders' and toggles' values, by object; in a mission
-	/// also each living zombie's direction from the view and what the view's centre points at.
+	/// also each living zombie's direction from the view (its body and its head) and distance, the
+	/// directions of the body parts of the zombie nearest the view's centre, and what the view's
+	/// centre points at (with the camera, the gun in hand and night vision when on).
 	/// </summary>
 	public static string Screen() {
 		StringBuilder sb = new StringBuilder();
@@ -91,18 +115,37 @@ public static class Commands {
 			if (toggle != null) sb.AppendLine(PathOf(g.transform) + " = " + (toggle.value ? "on" : "off"));
 		}
 		if (MenuDirector.instance != null && MenuDirector.instance.IsGameActive() && ZombieManager.instance != null) {
-			Camera cam = Director.instance.GetGameCamera();
-			Transform view = cam.transform;
-			foreach (Zombie z in ZombieManager.instance.GetLivingZombies()) {
-				Vector3 local = view.InverseTransformPoint(z.transform.position);
-				float yaw = Mathf.Atan2(local.x, local.z) * Mathf.Rad2Deg;
-				sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "zombie {0}: {1:0} degrees {2}, {3:0.0} m", z.name, Mathf.Abs(yaw), yaw < 0 ? "left" : "right", local.magnitude));
+			Transform view = Director.instance.GetGameCamera().transform;
+			List<Zombie> living = ZombieManager.instance.GetLivingZombies();
+			Zombie nearest = null;
+			float nearestAngle = float.MaxValue;
+			for (int i = 0; i < living.Count; i++) {
+				Zombie z = living[i];
+				float distance = (z.headColl.transform.position - view.position).magnitude;
+				sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "zombie {0} {1}: {2}, {3:0.0} m; head {4}", i + 1, z.name, Direction(view, z.transform.position), distance, Direction(view, z.headColl.transform.position)));
+				float angle = Vector3.Angle(view.forward, z.headColl.transform.position - view.position);
+				if (angle < nearestAngle) {
+					nearest = z;
+					nearestAngle = angle;
+				}
 			}
+			if (nearest != null) {
+				sb.Append("parts of zombie " + (living.IndexOf(nearest) + 1) + ":");
+				foreach (Collider part in new[] { nearest.headColl, nearest.torsoColl, nearest.rArmColl, nearest.rForearmColl, nearest.rHandColl, nearest.lArmColl, nearest.lForearmColl, nearest.lHandColl, nearest.rLegColl, nearest.rShinColl, nearest.rFootColl, nearest.lLegColl, nearest.lShinColl, nearest.lFootColl }) {
+					if (part != null && NGUITools.FindInParents<Zombie>(part.gameObject) == nearest) {
+						sb.Append(" " + part.name + " " + Direction(view, part.transform.position) + ";");
+					}
+				}
+				sb.AppendLine();
+			}
+			// Which camera the view is from, the gun in hand and the night vision overlay when on.
+			Gun gun = InGameWeaponManager.instance.GetCurrentWeapon();
+			string through = view.name + (gun != null ? ", " + gun.weaponName + " in hand" : "") + (Director.instance.inGameControls.nightVision.gameObject.activeInHierarchy ? ", night vision" : "");
 			RaycastHit hit;
 			if (Physics.Raycast(new Ray(view.position, view.forward), out hit, 1000f)) {
-				sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "view centre: {0} at {1:0.0} m", PathOf(hit.collider.transform), hit.distance));
+				sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "view centre ({0}): {1} at {2:0.0} m", through, PathOf(hit.collider.transform), hit.distance));
 			} else {
-				sb.AppendLine("view centre: nothing");
+				sb.AppendLine("view centre (" + through + "): nothing");
 			}
 		}
 		return sb.ToString();

@@ -38,17 +38,19 @@ public static class GameScene {
 
 	// --- game data: the guns ---------------------------------------------------------------
 
+	// Every gun has a gold price (Gun.CalcUpgradePrices prices its upgrades from it); the zone 1
+	// guns can also be paid in cash.
 	static Gun[] BuildGuns() {
 		return new Gun[] {
-			GunPrefab<K98Sniper>("k98Sniper", "K98", WeaponType.Sniper, new[] { 1 }, new Price(0, 500), new GunAttributes(20f, 0.5f, 6f, 2.4f, 1.5f, 5, 0f, 60f, 30f)),
-			GunPrefab<BrowningSniper>("BrowningSniper", "Browning", WeaponType.Sniper, new[] { 1 }, new Price(0, 4000), new GunAttributes(24f, 0.55f, 7f, 2.3f, 1.4f, 5, 10f, 58f, 28f)),
+			GunPrefab<K98Sniper>("k98Sniper", "K98", WeaponType.Sniper, new[] { 1 }, new Price(20, 500), new GunAttributes(20f, 0.5f, 6f, 2.4f, 1.5f, 5, 0f, 60f, 30f)),
+			GunPrefab<BrowningSniper>("BrowningSniper", "Browning", WeaponType.Sniper, new[] { 1 }, new Price(35, 4000), new GunAttributes(24f, 0.55f, 7f, 2.3f, 1.4f, 5, 10f, 58f, 28f)),
 			GunPrefab<RangerSniper>("RangerSniper", "Ranger", WeaponType.Sniper, new[] { 1, 2 }, new Price(40, 9000), new GunAttributes(30f, 0.6f, 8f, 2.2f, 1.3f, 6, 20f, 55f, 26f)),
 			GunPrefab<TacticalSniper>("TacticalSniper", "Tactical", WeaponType.Sniper, new[] { 2 }, new Price(60, 0), new GunAttributes(36f, 0.65f, 9f, 2.1f, 1.2f, 6, 30f, 52f, 24f)),
 			GunPrefab<EliminatorSniper>("Eliminator", "Eliminator", WeaponType.Sniper, new[] { 2, 3 }, new Price(90, 0), new GunAttributes(44f, 0.7f, 10f, 2f, 1.1f, 7, 40f, 50f, 22f)),
 			GunPrefab<SpecialOpsSniper>("SpecialOpsSniper", "Special Ops", WeaponType.Sniper, new[] { 3 }, new Price(150, 0), new GunAttributes(55f, 0.8f, 12f, 1.8f, 1f, 8, 60f, 45f, 20f)),
-			GunPrefab<Punisher>("Punisher", "Punisher", WeaponType.Handgun, new[] { 1, 2 }, new Price(0, 1500), new GunAttributes(12f, 0.4f, 2f, 1.5f, 0.5f, 8, 0f, 40f, 15f)),
+			GunPrefab<Punisher>("Punisher", "Punisher", WeaponType.Handgun, new[] { 1, 2 }, new Price(25, 1500), new GunAttributes(12f, 0.4f, 2f, 1.5f, 0.5f, 8, 0f, 40f, 15f)),
 			GunPrefab<Equalizer>("Equalizer", "Equalizer", WeaponType.Handgun, new[] { 2, 3 }, new Price(50, 0), new GunAttributes(18f, 0.45f, 2.5f, 1.4f, 0.45f, 10, 10f, 38f, 14f)),
-			GunPrefab<Retribution>("Retribution", "Retribution", WeaponType.Shotgun, new[] { 1, 2 }, new Price(0, 3000), new GunAttributes(25f, 0.3f, 2f, 2.5f, 1f, 6, 0f, 70f, 40f)),
+			GunPrefab<Retribution>("Retribution", "Retribution", WeaponType.Shotgun, new[] { 1, 2 }, new Price(30, 3000), new GunAttributes(25f, 0.3f, 2f, 2.5f, 1f, 6, 0f, 70f, 40f)),
 			GunPrefab<Intimidator>("Intimidator", "Intimidator", WeaponType.Shotgun, new[] { 2, 3 }, new Price(80, 0), new GunAttributes(32f, 0.35f, 2.5f, 2.3f, 0.9f, 8, 10f, 68f, 38f)),
 		};
 	}
@@ -74,15 +76,33 @@ public static class GameScene {
 
 	// --- prefabs ----------------------------------------------------------------------------
 
+	// The currency icons are art; here each says its currency.
 	static GameObject BuyButtonSingle() {
 		GameObject go = Obj("BuyButtonSingle", prefabs);
 		BuyButtonSingle b = Add<BuyButtonSingle>(go);
-		b.buttonRoot = b.gold;
+		Label(b.gold.transform, "label", "Gold");
+		Label(b.cash.transform, "label", "Cash");
+		Under(b.buttonRoot.gameObject, b.heading, b.cost, b.gold, b.cash);
+		return go;
+	}
+
+	static GameObject BuyButtonDouble() {
+		GameObject go = Obj("BuyButtonDouble", prefabs);
+		BuyButtonDouble b = Add<BuyButtonDouble>(go);
+		Under(b.goldRoot, b.goldHeading, b.goldCost);
+		Under(b.cashRoot, b.cashHeading, b.cashCost);
 		return go;
 	}
 
 	static MissionButton MissionButtonPrefab() {
 		return Child<MissionButton>(prefabs, "MissionButton");
+	}
+
+	// The owned mark is art; here it says so.
+	static WeaponButton WeaponButtonPrefab() {
+		WeaponButton b = Child<WeaponButton>(prefabs, "WeaponButton");
+		Label(b.ownedGO.transform, "label", "Owned");
+		return b;
 	}
 
 	static UpgradeCategoryButton CategoryButtonPrefab() {
@@ -135,6 +155,14 @@ public static class GameScene {
 		lobby.pagedView = pages;
 		lobby.gunStatsWindowPrimary = Stats(lobby.primaryRoot.transform, "gunStatsWindowPrimary");
 		lobby.gunStatsWindowSecondary = Stats(lobby.secondaryRoot.transform, "gunStatsWindowSecondary");
+		// Each page holds its gun's name, zones, progress and buttons; the button texts are the scene's.
+		Under(lobby.primaryRoot, lobby.weaponNameTextPrimary, lobby.weaponZonePrimary, lobby.gunProgressPrimary, lobby.weaponDisplaySpotPrimary, lobby.upgradeButtonPrimary, lobby.swapButtonPrimary);
+		Under(lobby.secondaryRoot, lobby.weaponNameTextSecondary, lobby.weaponZoneSecondary, lobby.gunProgressSecondary, lobby.weaponDisplaySpotSecondary, lobby.upgradeButtonSecondary, lobby.swapButtonSecondary, lobby.unequipSecondaryButton);
+		Under(lobby.swapButtonPrimary, lobby.swapButtonTextPrimary);
+		Under(lobby.swapButtonSecondary, lobby.swapButtonTextSecondary);
+		Label(lobby.upgradeButtonPrimary.transform, "label", "Upgrade");
+		Label(lobby.upgradeButtonSecondary.transform, "label", "Upgrade");
+		Label(lobby.unequipSecondaryButton.transform, "label", "Unequip");
 
 		md.missionSelectRoot = Obj("MissionSelect", menus);
 		MissionSelect select = Add<MissionSelect>(md.missionSelectRoot);
@@ -144,6 +172,9 @@ public static class GameScene {
 			MissionPage page = select.pages[i] = Child<MissionPage>(md.missionSelectRoot.transform, "Zone" + (i + 1));
 			Under(page.rightSidePanel, page.infoHeading, page.infoDesc, page.rewardGold, page.rewardCash, page.staminaUsed, page.equipmentStatus, page.playButton, page.fixEquipmentButton);
 			Under(page.blocker, page.blockerLabel, page.downloadButton);
+			Label(page.playButton.transform, "label", "Play");
+			Label(page.fixEquipmentButton.transform, "label", "Fix");
+			Label(page.downloadButton.transform, "label", "Download");
 		}
 
 		md.missionCompleteRoot = Obj("Result", menus);
@@ -152,7 +183,7 @@ public static class GameScene {
 		md.weaponsRoot = Obj("Weapons", menus);
 		md.weaponsRoot.AddComponent<BackHandler>();
 		WeaponShop shop = Add<WeaponShop>(md.weaponsRoot);
-		shop.weaponButtonPrefab = Child<WeaponButton>(prefabs, "WeaponButton").gameObject;
+		shop.weaponButtonPrefab = WeaponButtonPrefab().gameObject;
 		shop.statsWindow = Stats(md.weaponsRoot.transform, "statsWindow");
 
 		md.swapRoot = Obj("Swap", menus);
@@ -160,6 +191,7 @@ public static class GameScene {
 		SwapWeapons swap = Add<SwapWeapons>(md.swapRoot);
 		swap.weaponButtonPrefab = shop.weaponButtonPrefab;
 		swap.statsWindow = Stats(md.swapRoot.transform, "statsWindow");
+		Label(swap.equipButton.transform, "label", "Equip");
 
 		md.upgradeRoot = Obj("Upgrade", menus);
 		UpgradeWeapon upgrade = Add<UpgradeWeapon>(md.upgradeRoot);
@@ -179,6 +211,7 @@ public static class GameScene {
 			CoinPack(store.cashRoot, "cash_large", "Vault of Cash", 13000, Currency.Cash),
 		};
 		Wire(store);
+		Label(store.offerHighlight.transform, "label", "Best offer");
 
 		md.statusBarRoot = Obj("StatusBar", menus);
 		Add<StatusBar>(md.statusBarRoot);
@@ -208,7 +241,7 @@ public static class GameScene {
 		tm.message.tutArrowLabel = Label(tm.message.tutArrow.transform, "tutArrowLabel");
 
 		md.buyButtonSinglePrefab = BuyButtonSingle();
-		md.buyButtonDoublePrefab = Add<BuyButtonDouble>(Obj("BuyButtonDouble", prefabs)).gameObject;
+		md.buyButtonDoublePrefab = BuyButtonDouble();
 		md.sceneCommonRoot = MissionScene.SceneCommonRoot();
 		Wire(md);
 

@@ -92,15 +92,33 @@ public static class MissionScene {
 		Model<MeshRenderer>(director.darkener);
 		director.darkener.SetActive(false);
 
+		// The in-game widgets sit under their NGUI camera at pixel positions from the screen's
+		// centre; the camera only maps them to the screen (1280 x 720), it draws nothing here.
 		GameObject ui = Obj("InGameUI", r);
-		InGameControls controls = Add<InGameControls>(ui);
+		Camera uiCam = ui.AddComponent<Camera>();
+		uiCam.orthographic = true;
+		uiCam.orthographicSize = 360f;
+		uiCam.enabled = false;
+		InGameControls controls = ui.AddComponent<InGameControls>();
+		controls.nguiCamera = ui.AddComponent<UICamera>();
+		Wire(controls);
 		controls.charCam = player.transform;
 		controls.zombieCollisionLayer = 1 << LayerMask.NameToLayer("ZombieHitCollider");
+		// The scope: the zoom handle on its rim (scopeRadius pixels right of the centre), the
+		// zoom label and the night vision overlay; the progress shows on the night vision button.
+		Under(controls.scopeView, controls.zoomRoot, controls.zoomAmountLabel, controls.zoomButton);
 		controls.zoomButton.transform.localPosition = new Vector3(120f, 0f, 0f);
+		Under(controls.nightVisionButton, controls.nightVisionProgress);
+		controls.triggerButton.transform.localPosition = new Vector3(520f, -200f, 0f);
+		controls.scopeButton.transform.localPosition = new Vector3(520f, 0f, 0f);
+		controls.nightVisionButton.transform.localPosition = new Vector3(520f, 150f, 0f);
+		controls.swapWeaponsButton.transform.localPosition = new Vector3(-520f, -200f, 0f);
+		controls.moveLeftButton.transform.localPosition = new Vector3(-560f, 0f, 0f);
+		controls.moveRightButton.transform.localPosition = new Vector3(-440f, 0f, 0f);
 		controls.nightVision = Obj("nightVision", controls.scopeView.transform).AddComponent<NightVision>();
 		controls.damageManager = Add<UIDamageManager>(Obj("damageManager", ui.transform));
 		controls.bulletPrefab = Obj("bulletMark", prefabs);
-		controls.audioListener = player.transform;
+		controls.audioListener = Obj("AudioListener", r).transform;
 		director.inGameControls = controls;
 
 		GameObject bulletCamRoot = Obj("BulletCamera", r);

@@ -152,6 +152,7 @@ public class EquipmentStatus {
 		if ( requirement != null ) {
 			// Required gun:
 			fix.zoneNeeded = zone;
+			fix.weaponTypeNeededPrimary = requirement.weaponType;
 			if ( requirement.isOptional == false ) {
 				if ( requirement.weaponType != primaryGun.weaponType ) {
 					fix.fixType = EquipmentFixType.WrongWeaponPrimary;

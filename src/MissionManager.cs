@@ -38,14 +38,15 @@ public class MissionManager : MonoBehaviour {
 		return allSeries;
 	}
 
-	// A time or ammo limit alone is met from the start, so ZombieManager would end such a mission
-	// at once; its goal is to kill them all within the limit.
+	// Rules alone (a time or ammo limit, only headshots) set no goal: a limit is met from the
+	// start, so ZombieManager would end such a mission at once, and InGameControls would show no
+	// headline. Their goal is to kill them all within the rules.
 	void AddKillAllToLimitsOnly(Mission m) {
 		if (m.missionConstraints == null) {
 			return;
 		}
 		foreach (MissionConstraint mc in m.missionConstraints) {
-			if (mc.missionType != MissionType.TimeLimit && mc.missionType != MissionType.LimitedAmmo) {
+			if (mc.missionType != MissionType.TimeLimit && mc.missionType != MissionType.LimitedAmmo && mc.missionType != MissionType.OnlyHeadshots) {
 				return;
 			}
 		}

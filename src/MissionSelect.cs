@@ -103,6 +103,8 @@ public class MissionSelect : MonoBehaviour {
 			}
 			ZonePage zp = zonePages[ms.zoneNumber - 1];
 			MissionButton b = NGUITools.AddChild(zp.page.grid.gameObject, missionButtonPrefab).GetComponent<MissionButton>();
+			// Named after its series (a name is one word), so each button can be told apart.
+			b.name = ms.seriesName.Replace(" ", "");
 			b.Init(ms, next, () => {
 				zp.selected = b;
 				ShowSelected(zp);
@@ -117,12 +119,11 @@ public class MissionSelect : MonoBehaviour {
 		}
 		// Until the tutorial is finished only its series is offered.
 		bool tutorialDone = GameStateManager.instance.IsTutorialFinished();
-		bool extraReady = MenuDirector.instance.IsExtraLevelsReady();
 
 		foreach (ZonePage zp in zonePages) {
 			zp.page.gameObject.SetActive(tutorialDone || zp.zone == 1);
 
-			bool blocked = zp.zone > 1 && !extraReady;
+			bool blocked = IsBlocked(zp);
 			zp.page.blocker.SetActive(blocked);
 			zp.page.downloadButton.SetActive(blocked);
 			if (blocked) {
@@ -150,6 +151,11 @@ public class MissionSelect : MonoBehaviour {
 		}
 	}
 
+	// Zones 2 and 3 are in the extra levels, which must be downloaded first.
+	static bool IsBlocked(ZonePage zp) {
+		return zp.zone > 1 && !MenuDirector.instance.IsExtraLevelsReady();
+	}
+
 	// Fills the page's info panel with the selected series' next mission.
 	void ShowSelected(ZonePage zp) {
 		MissionPage p = zp.page;
@@ -175,7 +181,7 @@ public class MissionSelect : MonoBehaviour {
 		p.rewardCash.text = "" + m.reward.cash;
 		p.staminaUsed.text = m.staminaUsed.ToString("0.#");
 		p.equipmentStatus.text = zp.status.GetMessage();
-		p.playButton.SetActive(zp.status.CanPlay());
+		p.playButton.SetActive(zp.status.CanPlay() && !IsBlocked(zp));
 		p.fixEquipmentButton.SetActive(zp.status.IsFixesRecommended() || zp.status.IsFixesRequired());
 	}
 

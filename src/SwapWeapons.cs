@@ -51,6 +51,8 @@ public class SwapWeapons : MonoBehaviour {
 
 		foreach ( Weapon w in owned ) {
 			WeaponButton b = NGUITools.AddChild( grid.gameObject, weaponButtonPrefab ).GetComponent<WeaponButton>();
+			// Named after its gun, so each button can be told apart.
+			b.name = w.weaponID;
 			b.SetWeapon( w );
 			Gun clicked = (Gun)w;
 			UIEventListener.Get( b.gameObject ).onClick += ( g ) => { SelectWeapon( clicked ); };
@@ -124,8 +126,13 @@ public class SwapWeapons : MonoBehaviour {
 		}
 	}
 
+	/* A wrong zone fix names no weapon type, so a gun of the primary's type comes first */
 	public void DoFixZonePrimary( EquipmentFix fix ) {
-		SelectFix( true, WeaponsManager.instance.GetWeaponForZoneAndWeaponType( fix.zoneNeeded, fix.weaponTypeNeededPrimary, true ) );
+		Gun gun = WeaponsManager.instance.GetWeaponForZoneAndWeaponType( fix.zoneNeeded, WeaponsManager.instance.GetPrimaryGun().weaponType, true );
+		if ( gun == null ) {
+			gun = WeaponsManager.instance.GetWeaponForZone( fix.zoneNeeded, true );
+		}
+		SelectFix( true, gun );
 	}
 
 	/* The primary is valid for the zone already; pick another owned weapon that is */

@@ -36,6 +36,8 @@ public class UpgradeWeapon : MonoBehaviour {
 		buttons.Clear();
 		foreach ( GunUpgradeCategory cat in categories ) {
 			UpgradeCategoryButton b = NGUITools.AddChild( grid.gameObject, categoryButtonPrefab ).GetComponent<UpgradeCategoryButton>();
+			// Named after its category, so each button can be told apart.
+			b.name = cat.ToString();
 			b.SetCategory( gun, cat );
 			GunUpgradeCategory clicked = cat;
 			UIEventListener.Get( b.gameObject ).onClick += ( g ) => { SelectCategory( clicked ); };

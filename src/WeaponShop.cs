@@ -29,6 +29,8 @@ public class WeaponShop : MonoBehaviour {
 		weapons.Sort();
 		foreach ( Weapon w in weapons ) {
 			WeaponButton b = NGUITools.AddChild( grid.gameObject, weaponButtonPrefab ).GetComponent<WeaponButton>();
+			// Named after its gun, so each button can be told apart.
+			b.name = w.weaponID;
 			b.SetWeapon( w );
 			Weapon clicked = w;
 			UIEventListener.Get( b.gameObject ).onClick += ( g ) => { clicked.SelectInWeaponShop(); };
@@ -113,8 +115,9 @@ public class WeaponShop : MonoBehaviour {
 		}
 	}
 
+	/* A wrong zone fix names no weapon type, so a gun of the primary's type comes first */
 	public void DoFixZonePrimary( EquipmentFix fix ) {
-		Gun gun = WeaponsManager.instance.GetWeaponForZoneAndWeaponType( fix.zoneNeeded, fix.weaponTypeNeededPrimary, false );
+		Gun gun = WeaponsManager.instance.GetWeaponForZoneAndWeaponType( fix.zoneNeeded, WeaponsManager.instance.GetPrimaryGun().weaponType, false );
 		if ( gun == null ) {
 			gun = WeaponsManager.instance.GetWeaponForZone( fix.zoneNeeded, false );
 		}

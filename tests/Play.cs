@@ -10,11 +10,14 @@ using UnityEngine;
 public static class Play {
 
 	public static string prefsFile;
+	static string server;
 
 	/// <summary>
-	/// Starts the game afresh, as a first run on a new device.
+	/// Starts the game afresh, as a first run on a new device; its server endpoints go to the given
+	/// server (by default to a port where nothing answers).
 	/// </summary>
-	public static void NewGame() {
+	public static void NewGame(string serverUrl = "http://127.0.0.1:9") {
+		server = serverUrl;
 		prefsFile = Path.Combine(Path.GetTempPath(), "zs-prefs-" + Guid.NewGuid().ToString("N") + ".txt");
 		Caching.cachePath = Path.Combine(Path.GetTempPath(), "zs-cache-" + Guid.NewGuid().ToString("N"));
 		Restart();
@@ -27,7 +30,7 @@ public static class Play {
 		Debug.quiet = true;
 		PlayerPrefs.filePath = prefsFile;
 		UnityEngine.Random.seed = 7;
-		GameScene.PointAtServer("http://127.0.0.1:9");
+		GameScene.PointAtServer(server);
 		GameScene.Load();
 		EngineLoop.RunSeconds(1f);
 	}
@@ -53,6 +56,10 @@ public static class Play {
 	/// </summary>
 	public static string Shown(string path) {
 		string line = Commands.Screen().Split('\n').FirstOrDefault(l => l.StartsWith(path + ": ") || l.StartsWith(path + " = ") || l.Contains("/" + path + ": ") || l.Contains("/" + path + " = "));
-		return line == null ? null : line.Substring(line.IndexOf(line.Contains(": ") ? ": " : " = ") + 3).TrimEnd('\r');
+		if (line == null) {
+			return null;
+		}
+		string separator = line.Contains(": ") ? ": " : " = ";
+		return line.Substring(line.IndexOf(separator) + separator.Length).TrimEnd('\r');
 	}
 }

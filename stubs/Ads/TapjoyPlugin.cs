@@ -1,6 +1,7 @@
 // Stand-in for the Tapjoy plugin: the connect request succeeds on the engine's next frame tick
 // (so listeners added right after the request hear it); the offer wall is not opened: once
-// connected, ShowOffersWithCurrencyID reports the offers view closed at once.
+// connected, ShowOffersWithCurrencyID reports the offers view closed at once. A connect request
+// is a launch of the game, so it starts the plugin afresh, without the listeners of a game before.
 using System;
 using UnityEngine;
 
@@ -17,6 +18,11 @@ public static class TapjoyPlugin {
 	static bool displayAdAutoRefresh;
 
 	public static void RequestTapjoyConnect(string appID, string secretKey) {
+		connectCallSucceeded = null;
+		connectCallFailed = null;
+		showOffersFailed = null;
+		viewClosed = null;
+		connected = false;
 		EngineLoop.onFrame -= Connect;
 		EngineLoop.onFrame += Connect;
 	}

@@ -13,6 +13,8 @@ public class GameServer
 {
 	private HttpListener listener;
 	private string dataDir;
+	// How far the server's clock is off this machine's, as a real server's can be.
+	public TimeSpan clockOffset = TimeSpan.Zero;
 
 	public GameServer(int port, string dataDir)
 	{
@@ -56,7 +58,7 @@ public class GameServer
 		string path = ctx.Request.Url.AbsolutePath;
 		string body;
 		if (path == "/ServerServlet") {
-			body = DateTime.UtcNow.ToString("u");
+			body = (DateTime.UtcNow + clockOffset).ToString("u");
 		} else if (path == "/news") {
 			body = File.ReadAllText(Path.Combine(dataDir, "news.json"));
 		} else if (path == "/tjbalance") {

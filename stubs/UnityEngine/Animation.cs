@@ -2,8 +2,8 @@
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	// Records parameters and the state last crossfaded to. Root motion carries the body forward at
-	// the "Locomotion" float (the walking speed in units per second).
+	// Records parameters and the state last crossfaded to. Root motion carries the body along its
+	// horizontal forward at the "Locomotion" float (the walking speed in units per second).
 	public class Animator : Behaviour {
 		public bool applyRootMotion = true;
 
@@ -21,7 +21,10 @@ namespace UnityEngine {
 
 		internal override void EngineUpdate() {
 			if (!enabled || !applyRootMotion) return;
-			transform.position += transform.forward * (GetFloat("Locomotion") * Time.deltaTime);
+			Vector3 forward = transform.forward;
+			forward.y = 0f;
+			if (forward.sqrMagnitude < 1e-8f) return;
+			transform.position += forward.normalized * (GetFloat("Locomotion") * Time.deltaTime);
 		}
 	}
 

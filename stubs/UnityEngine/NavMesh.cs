@@ -28,7 +28,7 @@ namespace UnityEngine {
 		}
 	}
 
-	// Plans straight to the destination. Moves the transform only when updatePosition is set.
+	// Plans straight to the destination over flat ground. Moves the transform only when updatePosition is set.
 	public class NavMeshAgent : Behaviour {
 		public float speed = 3.5f;
 		public float angularSpeed = 120f;
@@ -51,26 +51,32 @@ namespace UnityEngine {
 			return true;
 		}
 
-		// The destination while the agent has one, else where the agent stands.
+		// The destination at the agent's own height while it has one (the navmesh is flat under
+		// it), else where the agent stands.
 		public Vector3 steeringTarget {
-			get { return hasDestination ? destination : transform.position; }
+			get { return hasDestination ? Level(destination) : transform.position; }
 		}
 
-		// Straight at the destination at full speed; zero once within stoppingDistance or when disabled.
+		// Along the ground straight at the destination at full speed; zero once within
+		// stoppingDistance or when disabled.
 		public Vector3 desiredVelocity {
 			get {
 				if (!hasDestination || !enabled) return Vector3.zero;
-				Vector3 to = destination - transform.position;
+				Vector3 to = Level(destination) - transform.position;
 				if (to.magnitude <= stoppingDistance || to.magnitude < 1e-4f) return Vector3.zero;
 				return to.normalized * speed;
 			}
+		}
+
+		Vector3 Level(Vector3 p) {
+			return new Vector3(p.x, transform.position.y, p.z);
 		}
 
 		internal override void EngineUpdate() {
 			if (!enabled || !updatePosition) return;
 			Vector3 v = desiredVelocity;
 			if (v.sqrMagnitude == 0f) return;
-			Vector3 to = destination - transform.position;
+			Vector3 to = Level(destination) - transform.position;
 			float step = speed * Time.deltaTime;
 			float room = to.magnitude - stoppingDistance;
 			transform.position += v.normalized * (step < room ? step : room);

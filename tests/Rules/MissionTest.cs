@@ -8,6 +8,7 @@ namespace Rules;
 // (MenuDirector.DoLoadLevel) and shots handed to the zombie as the game's raycast hands them.
 public abstract class MissionTest : RuleTest {
 	protected Mission mission;
+	int starts;
 
 	// prepare may change the zombie prefab before the mission spawns its zombies.
 	protected void StartMission(ZombieDifficulty difficulty, int numZombies, List<MissionConstraint> constraints = null, Action<Zombie> prepare = null) {
@@ -15,7 +16,7 @@ public abstract class MissionTest : RuleTest {
 		GameScene.Load();
 		EngineLoop.RunSeconds(0.5f);
 		if (prepare != null) prepare(MenuDirector.instance.sceneCommonRoot.GetComponentsInChildren<ZombieManager>(true)[0].zombiePrefabs[0]);
-		mission = new Mission(1, 1, 0, difficulty, numZombies, new ZombieSetting("Scene_01_Zombie", Vector3.zero, 0), new MissionReward(1, 1, 1), "rule", null, constraints);
+		mission = new Mission(1, 1, 0, difficulty, numZombies, new ZombieSetting("Scene_01_Zombie", Vector3.zero, 0), new MissionReward(1, 1, 1), "rule" + ++starts, null, constraints);
 		MenuDirector.instance.StartCoroutine(MenuDirector.instance.DoLoadLevel(mission, false));
 		EngineLoop.RunSeconds(1f);
 	}

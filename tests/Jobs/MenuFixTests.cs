@@ -1,0 +1,82 @@
+using Xunit;
+
+// Each equipment fix on the mission select screen lands on the screen that makes it.
+public class MenuFixTests {
+
+	static void ChooseSeries(int zone, string series) {
+		Play.Do("click playButton", "click Lobby/playButton", "wait 1", "click Zone" + zone + "/grid/" + series + "/borderSprite");
+	}
+
+	static void ClickFix(int zone) {
+		Play.Do("click Zone" + zone + "/rightSidePanel/fixEquipmentButton", "wait 1");
+	}
+
+	[Fact]
+	public void AHandgunMissionsFixLeadsToTheShopThenToTheSwapScreen() {
+		Play.NewGame();
+		Menu.FinishTutorial();
+		ChooseSeries(1, "Handguns");
+		Assert.Equal("Handgun needed", Play.Shown("Zone1/rightSidePanel/equipmentStatus"));
+		Assert.Null(Play.Shown("Zone1/rightSidePanel/playButton/label"));
+		ClickFix(1);
+		Assert.Equal("Punisher", Play.Shown("Weapons/weaponNameLabel"));
+
+		Menu.Give(25, 0);
+		Play.Do("click BuyButtonDouble(Clone)/goldRoot", "click backButton", "wait 1");
+		ClickFix(1);
+		Assert.Equal("Choose Primary Weapon", Play.Shown("Swap/headingLabel"));
+		Assert.Equal("Punisher", Play.Shown("Swap/weaponNameLabel"));
+		Play.Do("click equipButton", "wait 1");
+		Assert.Equal("Ready To Play!", Play.Shown("Zone1/rightSidePanel/equipmentStatus"));
+	}
+
+	[Fact]
+	public void AWrongZonePrimaryLeadsToAGunForTheZoneInTheShop() {
+		Play.NewGame();
+		Menu.FinishTutorial();
+		ChooseSeries(2, "Zone2Series");
+		Assert.Equal("Gun not valid for this zone", Play.Shown("Zone2/rightSidePanel/equipmentStatus"));
+		ClickFix(2);
+		Assert.Equal("Ranger", Play.Shown("Weapons/weaponNameLabel"));
+		Assert.Equal("Zones 1-2", Play.Shown("Weapons/weaponZonesLabel"));
+	}
+
+	[Fact]
+	public void AWrongZoneSecondaryLeadsToTheSwapScreenForTheSecondarySlot() {
+		Play.NewGame();
+		Menu.FinishTutorial();
+		Menu.Own("Punisher");
+		GameStateManager.instance.SetSecondaryWeapon(Menu.Own("Equalizer"));
+		ChooseSeries(1, "Zone1Series");
+		Assert.Equal("Secondary gun not valid for this zone", Play.Shown("Zone1/rightSidePanel/equipmentStatus"));
+		ClickFix(1);
+		Assert.Equal("Choose Secondary Weapon", Play.Shown("Swap/headingLabel"));
+		Assert.Equal("Punisher", Play.Shown("Swap/weaponNameLabel"));
+		Play.Do("click equipButton", "wait 1");
+		Assert.Equal("Ready To Play!", Play.Shown("Zone1/rightSidePanel/equipmentStatus"));
+	}
+
+	[Fact]
+	public void WrongAttributesLeadToTheUpgradeThatMakesThem() {
+		Play.NewGame();
+		Menu.FinishTutorial();
+		ChooseSeries(1, "Heads");
+		ClickFix(1);
+		Assert.Equal("K98", Play.Shown("Upgrade/weaponNameLabel"));
+		Assert.Equal("Smooth Bore (Level 1)", Play.Shown("Upgrade/upgradeLabel"));
+		Assert.Equal("50.0%[00FF00]+3.0%[-]", Play.Shown("Upgrade/statsWindow/stability"));
+	}
+
+	[Fact]
+	public void NoSecondaryGunAllowedLeadsToTheLobbysSecondaryPage() {
+		Play.NewGame();
+		Menu.FinishTutorial();
+		GameStateManager.instance.SetPrimaryWeapon(Menu.Own("Punisher"));
+		GameStateManager.instance.SetSecondaryWeapon(GameStateManager.instance.GetWeaponVOForID("k98Sniper"));
+		ChooseSeries(1, "Handguns");
+		Assert.Equal("No secondary gun allowed for this mission", Play.Shown("Zone1/rightSidePanel/equipmentStatus"));
+		ClickFix(1);
+		Assert.Equal("K98", Play.Shown("weaponNameTextSecondary"));
+		Assert.Equal("Unequip", Play.Shown("unequipSecondaryButton/label"));
+	}
+}
