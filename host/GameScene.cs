@@ -276,6 +276,10 @@ public static class GameScene {
 		Model<MeshRenderer>(fog.fogPrefab);
 		Model<MeshRenderer>(Obj("Water", scenery.transform, 0f, -1f, 20f)).gameObject.AddComponent<WaterMover>();
 		Model<MeshRenderer>(Obj("Deer", scenery.transform, -5f, 0f, 15f)).gameObject.AddComponent<DeerMove>();
+		GameObject crowd = Obj("ZombieCrowd", scenery.transform, 0f, 0f, 25f);
+		Model<SkinnedMeshRenderer>(Obj("zombieA", crowd.transform, -1f, 0f, 0f));
+		Model<SkinnedMeshRenderer>(Obj("zombieB", crowd.transform, 1f, 0f, 0f));
+		crowd.AddComponent<SkinnedMeshCombiner>();
 		scenery.AddComponent<Force60FPS>();
 		Add<ReadSceneNames>(scenery).scenes = BuildLevels;
 		return scenery;

@@ -16,8 +16,9 @@ public class LimbHacker {
 	// Returns { severed piece, remainder }. The piece is a new root object at the joint holding
 	// the joint's subtree; the remainder is go itself with all its components. When the joint or
 	// a joint above it is listed in go's ToRagdollOrNot.bones, the remainder becomes a lifeless
-	// ragdoll: its Animator and NavMeshAgent are disabled and its own scripts (all but Hackable
-	// and ToRagdollOrNot) are destroyed. The cut is at the joint, whatever rootToTip says.
+	// ragdoll lying on its back: its Animator and NavMeshAgent are disabled and its own scripts
+	// (all but Hackable and ToRagdollOrNot) are destroyed. The cut is at the joint, whatever
+	// rootToTip says.
 	public GameObject[] severByJoint(GameObject go, string jointName, float rootToTip) {
 		Transform joint = null;
 		foreach (Transform t in go.GetComponentsInChildren<Transform>(true)) {
@@ -42,6 +43,8 @@ public class LimbHacker {
 		joint.parent = piece.transform;
 
 		if (ragdoll) {
+			// A ragdoll falls: here the body tips over backwards about its feet.
+			go.transform.rotation = Quaternion.AngleAxis(-90f, go.transform.right) * go.transform.rotation;
 			Animator animator = go.GetComponent<Animator>();
 			if (animator != null) animator.enabled = false;
 			NavMeshAgent agent = go.GetComponent<NavMeshAgent>();

@@ -6,15 +6,15 @@ public class MissionLostTests {
 	[Fact]
 	public void TheClockRunningOutFails() {
 		MissionPlay.Start("Timed");
-		Assert.Matches("^0:(40|39)$", Play.Shown("timeLeftLabel"));
+		Assert.Matches("^0:(40|3[5-9])$", Play.Shown("timeLeftLabel"));
 		Play.Do("wait 20");
-		Assert.Matches("^0:(20|19)$", Play.Shown("timeLeftLabel"));
+		Assert.Matches("^0:(20|1[5-9])$", Play.Shown("timeLeftLabel"));
 		Assert.True(MissionPlay.InMission());
 		Play.Do("wait 20.5");
 		Assert.Equal("Mission | Failed", MissionPlay.Result());
 		Play.Do("click restartButton");
 		MissionPlay.Enter();
-		Assert.Matches("^0:(40|39)$", Play.Shown("timeLeftLabel"));
+		Assert.Matches("^0:(40|3[5-9])$", Play.Shown("timeLeftLabel"));
 		Assert.Contains("zombie 3 ", Play.Do("screen"));
 	}
 

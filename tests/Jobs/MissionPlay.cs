@@ -88,8 +88,8 @@ public static class MissionPlay {
 	/// scope sways, so it waits for that). A drag of one pixel turns the view 0.22 degrees at the
 	/// default sensitivity, a tenth of that in the scope. False when the part can't be hit.
 	/// </summary>
-	public static bool Shoot(string part, int zombie = 1, string hitName = null) {
-		hitName = hitName ?? (part == "head" ? "Head" : part);
+	public static bool Shoot(string part, int zombie = 1) {
+		string hitName = part == "head" ? "Head" : part;
 		for (int i = 0; i < 60; i++) {
 			string shown = Play.Do("screen");
 			// The parts line is for the zombie nearest the view's centre: its head first.

@@ -6,46 +6,50 @@ namespace Rules;
 
 // ZombieManager judges a mission's constraints every frame: it ends the mission on the first failure,
 // or as won once every constraint is met. The zombies here are Easiest ones, which stand still.
+// The failures the jobs show (time out, ammo out, a body shot on headshots only, a kill on no limbs)
+// are in tests/Jobs/MissionLostTests.cs.
 public class MissionConstraintTests : MissionTest {
 	void Start(int numZombies, params MissionConstraint[] constraints) {
 		StartMission(ZombieDifficulty.Easiest, numZombies, new List<MissionConstraint>(constraints));
 	}
 
-	[Fact]
-	public void KillAllGoesOnWhileAnyZombieLives() {
-		StartMission(ZombieDifficulty.Easiest, 2);
+	void KillOneAndGoOn() {
 		Kill(Zombies()[0]);
 		EngineLoop.RunSeconds(0.5f);
 		Assert.False(Over());
+	}
+
+	void KillOneAndWin() {
 		Kill(Zombies()[0]);
 		EngineLoop.RunSeconds(0.5f);
 		Assert.True(Won());
+	}
+
+	[Fact]
+	public void KillAllGoesOnWhileAnyZombieLives() {
+		StartMission(ZombieDifficulty.Easiest, 2);
+		KillOneAndGoOn();
+		KillOneAndWin();
 	}
 
 	[Fact]
 	public void AKillCountIsMetWhileOthersLive() {
 		Start(3, MissionConstraint.KillNumZoms(2));
-		Kill(Zombies()[0]);
-		EngineLoop.RunSeconds(0.5f);
-		Assert.False(Over());
-		Kill(Zombies()[0]);
-		EngineLoop.RunSeconds(0.5f);
-		Assert.True(Won());
+		KillOneAndGoOn();
+		KillOneAndWin();
 		Assert.Single(Zombies());
 	}
 
 	[Fact]
-	public void ATimeLimitFailsOnceItsSecondsPass() {
-		Start(1, new MissionConstraint(MissionType.KillAll, 0, 0), MissionConstraint.TimeLimit(3));
-		RunUntil(2.7f);
-		Assert.False(Over());
-		RunUntil(3.3f);
-		Assert.True(Over());
-		Assert.False(Won());
+	public void ATimeLimitIsMetWhileItsSecondsLast() {
+		Start(2, new MissionConstraint(MissionType.KillAll, 0, 0), MissionConstraint.TimeLimit(3));
+		RunUntil(2f);
+		KillOneAndGoOn();
+		KillOneAndWin();
 	}
 
 	[Fact]
-	public void SurvivalIsWonOnceItsSecondsPass() {
+	public void SurvivalGoesOnUntilItsSecondsPass() {
 		StartMission(ZombieDifficulty.Easiest, 1, MissionConstraint.Survival(3));
 		RunUntil(2.7f);
 		Assert.False(Over());
@@ -54,41 +58,23 @@ public class MissionConstraintTests : MissionTest {
 	}
 
 	[Fact]
-	public void TheLastAllowedShotHasTwoSecondsToFinishTheJob() {
-		for (int killInTime = 0; killInTime < 2; killInTime++) {
-			Start(1, new MissionConstraint(MissionType.KillAll, 0, 0), MissionConstraint.AmmoLimit(2));
-			InGameWeaponManager.instance.FireCurrentGun(false);
-			EngineLoop.RunSeconds(0.5f);
-			Assert.False(Over());
-			InGameWeaponManager.instance.FireCurrentGun(false);
-			EngineLoop.RunSeconds(1.5f);
-			Assert.False(Over());
-			if (killInTime == 1) Kill(Zombies()[0]);
-			EngineLoop.RunSeconds(1f);
-			Assert.True(Over());
-			Assert.Equal(killInTime == 1, Won());
-		}
+	public void TheLastAllowedShotHasTwoSecondsToKill() {
+		Start(1, new MissionConstraint(MissionType.KillAll, 0, 0), MissionConstraint.AmmoLimit(2));
+		InGameWeaponManager.instance.FireCurrentGun(false);
+		InGameWeaponManager.instance.FireCurrentGun(false);
+		EngineLoop.RunSeconds(1.5f);
+		KillOneAndWin();
 	}
 
 	[Fact]
-	public void OnlyHeadshotsIsWonByHeadshotsAndLostByAnyOtherHit() {
+	public void OnlyHeadshotsIsMetWhenHeadshotsLeaveNoneStanding() {
 		Start(2, MissionConstraint.OnlyHeadshots());
-		Kill(Zombies()[0]);
-		EngineLoop.RunSeconds(0.5f);
-		Assert.False(Over());
-		Kill(Zombies()[0]);
-		EngineLoop.RunSeconds(0.5f);
-		Assert.True(Won());
-
-		Start(1, MissionConstraint.OnlyHeadshots());
-		Shoot(Zombies()[0], Zombies()[0].lFootColl, 1);
-		EngineLoop.RunSeconds(0.5f);
-		Assert.True(Over());
-		Assert.False(Won());
+		KillOneAndGoOn();
+		KillOneAndWin();
 	}
 
 	[Fact]
-	public void NoLimbsIsWonWhenEveryLimbHasLostAPart() {
+	public void NoLimbsIsMetWhenEveryLimbHasLostAPart() {
 		Start(1, MissionConstraint.NoLimbs());
 		Zombie z = Zombies()[0];
 		Shoot(z, z.lForearmColl, 100);
@@ -103,7 +89,7 @@ public class MissionConstraintTests : MissionTest {
 	}
 
 	[Fact]
-	public void NoHandsIsWonWhenBothArmsHaveLostAPartOrAHand() {
+	public void NoHandsIsMetWhenBothArmsHaveLostAPartOrAHand() {
 		Start(1, MissionConstraint.NoHands());
 		Zombie z = Zombies()[0];
 		Shoot(z, z.lHandColl, 100);

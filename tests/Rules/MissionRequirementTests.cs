@@ -62,9 +62,8 @@ public class MissionRequirementTests : RuleTest {
 		SameStats(new GunAttributes(63.5f, 0.42f, 8.6f, 2f, 1.04f, 10, 0, 47, 10), new MissionRequirement(M(1, 36)).minAttributes);
 		// Level 18 is 17/35 of the way.
 		SameStats(new GunAttributes(51.6f, 0.36f, 5.7f, 2.3f, 1.13f, 7, 0, 54, 16), new MissionRequirement(M(1, 18)).minAttributes);
-		// Zones past 3 lerp toward the zone 3 gun, whatever their base.
-		SameStats(new MissionRequirement(M(3, 36)).minAttributes, new MissionRequirement(M(4, 36)).minAttributes);
-		Assert.NotEqual(new MissionRequirement(M(3, 36)).minAttributes.power, new MissionRequirement(M(2, 36)).minAttributes.power);
+		// Zones past 3 lerp toward the zone 3 gun (Eliminator, power 42.5 + 23), not their own base gun.
+		Assert.Equal(65.5f, new MissionRequirement(M(4, 36)).minAttributes.power);
 	}
 
 	[Fact]

@@ -11,12 +11,13 @@ public abstract class MissionTest : RuleTest {
 	int starts;
 
 	// prepare may change the zombie prefab before the mission spawns its zombies.
-	protected void StartMission(ZombieDifficulty difficulty, int numZombies, List<MissionConstraint> constraints = null, Action<Zombie> prepare = null) {
-		GameScene.PointAtServer("http://localhost:1");
+	protected void StartMission(ZombieDifficulty difficulty, int numZombies, List<MissionConstraint> constraints = null, Action<Zombie> prepare = null, int seed = 1) {
+		GameScene.PointAtServer("http://127.0.0.1:9"); // nothing answers there
 		GameScene.Load();
 		EngineLoop.RunSeconds(0.5f);
 		if (prepare != null) prepare(MenuDirector.instance.sceneCommonRoot.GetComponentsInChildren<ZombieManager>(true)[0].zombiePrefabs[0]);
 		mission = new Mission(1, 1, 0, difficulty, numZombies, new ZombieSetting("Scene_01_Zombie", Vector3.zero, 0), new MissionReward(1, 1, 1), "rule" + ++starts, null, constraints);
+		UnityEngine.Random.seed = seed;
 		MenuDirector.instance.StartCoroutine(MenuDirector.instance.DoLoadLevel(mission, false));
 		EngineLoop.RunSeconds(1f);
 	}

@@ -6,9 +6,13 @@ using UnityEngine;
 namespace Rules;
 
 // Each rule test starts on a clean engine, a fixed random seed, an empty PlayerPrefs file and the
-// invariant culture (the game's number formats follow the current culture).
+// invariant culture (the game's number formats follow the current culture), and gives them back.
 public abstract class RuleTest : IDisposable {
 	readonly string prefsFile = Path.Combine(Path.GetTempPath(), "rules-" + Guid.NewGuid().ToString("N") + ".txt");
+
+	readonly CultureInfo culture = CultureInfo.CurrentCulture;
+	readonly string prefsPath = PlayerPrefs.filePath;
+	readonly bool quiet = Debug.quiet;
 
 	protected RuleTest() {
 		EngineLoop.Reset();
@@ -21,6 +25,9 @@ public abstract class RuleTest : IDisposable {
 	public void Dispose() {
 		EngineLoop.Reset();
 		File.Delete(prefsFile);
+		PlayerPrefs.filePath = prefsPath;
+		CultureInfo.CurrentCulture = culture;
+		Debug.quiet = quiet;
 	}
 
 	// A gun as the scene holds it: a prefab (no Awake), so only the fields set here count.

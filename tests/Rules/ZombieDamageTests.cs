@@ -7,23 +7,23 @@ namespace Rules;
 // limbs sever at a share of the die damage: upper arm 0.6, forearm 0.4, hand 0.2, thigh 0.8, shin
 // 0.5, foot 0.25.
 public class ZombieDamageTests : MissionTest {
-	static void HalfDieDamage(Zombie prefab) {
-		prefab.variations[(int)ZombieDifficulty.Easiest].dieDamage = 0.5f;
+	static void DieDamage(Zombie prefab) {
+		prefab.variations[(int)ZombieDifficulty.Easiest].dieDamage = 0.53f;
 	}
 
 	[Fact]
 	public void LimbsSeverAtTheirShareOfTheDieDamage() {
-		StartMission(ZombieDifficulty.Easiest, 1, null, HalfDieDamage);
+		StartMission(ZombieDifficulty.Easiest, 1, null, DieDamage);
 		Zombie z = Zombies()[0];
-		// 0.07 a hit against thresholds of 0.1, 0.2, 0.3, 0.125, 0.25 and 0.4.
+		// 0.04 a hit against thresholds of 0.106, 0.212, 0.318, 0.1325, 0.265 and 0.424.
 		var cases = new (Collider part, BodyPart name, int hits)[] {
-			(z.lHandColl, BodyPart.LeftHand, 2), (z.lForearmColl, BodyPart.LeftForearm, 3), (z.lArmColl, BodyPart.LeftArm, 5),
-			(z.rFootColl, BodyPart.RightFoot, 2), (z.rShinColl, BodyPart.RightShin, 4), (z.rLegColl, BodyPart.RightLeg, 6),
+			(z.lHandColl, BodyPart.LeftHand, 3), (z.lForearmColl, BodyPart.LeftForearm, 6), (z.lArmColl, BodyPart.LeftArm, 8),
+			(z.rFootColl, BodyPart.RightFoot, 4), (z.rShinColl, BodyPart.RightShin, 7), (z.rLegColl, BodyPart.RightLeg, 11),
 		};
 		foreach (var c in cases) {
-			for (int i = 1; i < c.hits; i++) Shoot(z, c.part, 7);
+			for (int i = 1; i < c.hits; i++) Shoot(z, c.part, 4);
 			Assert.False(z.IsBodyPartSevered(c.name), c.name + " after " + (c.hits - 1));
-			Shoot(z, c.part, 7);
+			Shoot(z, c.part, 4);
 			Assert.True(z.IsBodyPartSevered(c.name), c.name + " after " + c.hits);
 		}
 		Assert.Contains(z, Zombies());
@@ -31,12 +31,12 @@ public class ZombieDamageTests : MissionTest {
 
 	[Fact]
 	public void TheHeadKillsAtTheDieDamageButSeversOnlyFromOne() {
-		StartMission(ZombieDifficulty.Easiest, 2, null, HalfDieDamage);
+		StartMission(ZombieDifficulty.Easiest, 2, null, DieDamage);
 		Zombie a = Zombies()[0], b = Zombies()[1];
-		for (int i = 0; i < 7; i++) Shoot(a, a.headColl, 7);
+		for (int i = 0; i < 13; i++) Shoot(a, a.headColl, 4);
 		Assert.Contains(a, Zombies());
 		Assert.NotNull(a.GetDamageBar());
-		Shoot(a, a.headColl, 7);
+		Shoot(a, a.headColl, 4);
 		Assert.DoesNotContain(a, Zombies());
 		Assert.False(a.IsBodyPartSevered(BodyPart.Head));
 		Shoot(b, b.headColl, 100);
