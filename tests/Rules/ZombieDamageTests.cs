@@ -18,6 +18,8 @@ public class ZombieDamageTests : MissionTest {
 		// 0.04 a hit against thresholds of 0.106, 0.212, 0.318, 0.1325, 0.265 and 0.424.
 		var cases = new (Collider part, BodyPart name, int hits)[] {
 			(z.lHandColl, BodyPart.LeftHand, 3), (z.lForearmColl, BodyPart.LeftForearm, 6), (z.lArmColl, BodyPart.LeftArm, 8),
+			(z.rHandColl, BodyPart.RightHand, 3), (z.rForearmColl, BodyPart.RightForearm, 6), (z.rArmColl, BodyPart.RightArm, 8),
+			(z.lFootColl, BodyPart.LeftFoot, 4), (z.lShinColl, BodyPart.LeftShin, 7), (z.lLegColl, BodyPart.LeftLeg, 11),
 			(z.rFootColl, BodyPart.RightFoot, 4), (z.rShinColl, BodyPart.RightShin, 7), (z.rLegColl, BodyPart.RightLeg, 11),
 		};
 		foreach (var c in cases) {
