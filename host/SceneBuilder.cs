@@ -88,34 +88,36 @@ public static class SceneBuilder {
 	}
 
 	/// <summary>
-	/// A blank placeholder model: a small mesh with one material.
+	/// A blank placeholder model with one material; a skinned one gets a small mesh too.
 	/// </summary>
 	public static Renderer Model<R>(GameObject go) where R : Renderer {
 		R r = go.AddComponent<R>();
 		r.sharedMaterial = new Material(Shader.Find("Diffuse"));
-		Mesh mesh = new Mesh();
-		mesh.vertices = new Vector3[] { Vector3.zero, Vector3.up, Vector3.right };
-		mesh.uv = new Vector2[] { Vector2.zero, Vector2.zero, Vector2.zero };
-		mesh.triangles = new int[] { 0, 1, 2 };
-		if (r is SkinnedMeshRenderer) {
-			((SkinnedMeshRenderer)(object)r).sharedMesh = mesh;
+		SkinnedMeshRenderer skinned = r as SkinnedMeshRenderer;
+		if (skinned != null) {
+			skinned.sharedMesh = new Mesh();
+			skinned.sharedMesh.vertices = new Vector3[] { Vector3.zero, Vector3.up, Vector3.right };
+			skinned.sharedMesh.uv = new Vector2[] { Vector2.zero, Vector2.zero, Vector2.zero };
+			skinned.sharedMesh.triangles = new int[] { 0, 1, 2 };
 		}
 		return r;
 	}
 
-	public static BoxCollider Box(Transform parent, string name, Vector3 pos, Vector3 size, int layer) {
+	static T Part<T>(Transform parent, string name, Vector3 pos, int layer) where T : Collider {
 		GameObject go = Obj(name, parent, pos.x, pos.y, pos.z);
 		go.layer = layer;
-		BoxCollider b = go.AddComponent<BoxCollider>();
+		return go.AddComponent<T>();
+	}
+
+	public static BoxCollider Box(Transform parent, string name, Vector3 pos, Vector3 size, int layer) {
+		BoxCollider b = Part<BoxCollider>(parent, name, pos, layer);
 		b.size = size;
 		return b;
 	}
 
 	public static SphereCollider Sphere(Transform parent, string name, Vector3 pos, float radius, int layer) {
-		GameObject go = Obj(name, parent, pos.x, pos.y, pos.z);
-		go.layer = layer;
-		SphereCollider s = go.AddComponent<SphereCollider>();
-		s.radius = radius;
-		return s;
+		SphereCollider sphere = Part<SphereCollider>(parent, name, pos, layer);
+		sphere.radius = radius;
+		return sphere;
 	}
 }

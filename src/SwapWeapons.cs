@@ -126,13 +126,8 @@ public class SwapWeapons : MonoBehaviour {
 		}
 	}
 
-	/* A wrong zone fix names no weapon type, so a gun of the primary's type comes first */
 	public void DoFixZonePrimary( EquipmentFix fix ) {
-		Gun gun = WeaponsManager.instance.GetWeaponForZoneAndWeaponType( fix.zoneNeeded, WeaponsManager.instance.GetPrimaryGun().weaponType, true );
-		if ( gun == null ) {
-			gun = WeaponsManager.instance.GetWeaponForZone( fix.zoneNeeded, true );
-		}
-		SelectFix( true, gun );
+		SelectFix( true, WeaponsManager.instance.GetWeaponForZoneLikePrimary( fix.zoneNeeded, true ) );
 	}
 
 	/* The primary is valid for the zone already; pick another owned weapon that is */

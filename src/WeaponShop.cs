@@ -115,13 +115,8 @@ public class WeaponShop : MonoBehaviour {
 		}
 	}
 
-	/* A wrong zone fix names no weapon type, so a gun of the primary's type comes first */
 	public void DoFixZonePrimary( EquipmentFix fix ) {
-		Gun gun = WeaponsManager.instance.GetWeaponForZoneAndWeaponType( fix.zoneNeeded, WeaponsManager.instance.GetPrimaryGun().weaponType, false );
-		if ( gun == null ) {
-			gun = WeaponsManager.instance.GetWeaponForZone( fix.zoneNeeded, false );
-		}
-		SelectFix( gun );
+		SelectFix( WeaponsManager.instance.GetWeaponForZoneLikePrimary( fix.zoneNeeded, false ) );
 	}
 
 	public void DoFixZoneSecondary( EquipmentFix fix ) {

@@ -80,6 +80,12 @@ public class WeaponsManager : MonoBehaviour {
 		return null;
 	}
 
+	// A wrong zone fix names no weapon type, so a gun of the primary's type comes first.
+	public Gun GetWeaponForZoneLikePrimary(int zone, bool ownedOnly) {
+		Gun gun = GetWeaponForZoneAndWeaponType(zone, GetPrimaryGun().weaponType, ownedOnly);
+		return gun != null ? gun : GetWeaponForZone(zone, ownedOnly);
+	}
+
 	public List<Gun> GetWeaponsForZoneAndWeaponType(int zone, WeaponType type, bool ownedOnly) {
 		List<Gun> ret = new List<Gun>();
 		foreach (Gun g in GetSortedGuns()) {
