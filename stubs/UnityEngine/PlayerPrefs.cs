@@ -53,19 +53,9 @@ namespace UnityEngine {
 		public static void SetString(string key, string value) { Set(key, value); }
 		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
 
-		public static void DeleteKey(string key) {
-			Prefs.Remove(key);
-			Save();
-		}
-
-		public static void DeleteAll() {
-			Prefs.Clear();
-			Save();
-		}
-
+		// Kept in memory until Save, as the engine does; the host saves when the game quits.
 		static void Set(string key, object value) {
 			Prefs[key] = value;
-			Save();
 		}
 
 		public static void Save() {
