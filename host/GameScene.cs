@@ -119,9 +119,6 @@ public static class GameScene {
 		GameObject light = Obj("Light", r);
 		light.tag = "Light";
 		light.AddComponent<Light>();
-		GameObject menuCam = Obj("MenuCamera", r, 0f, 1.7f, 0f);
-		menuCam.tag = "MainCamera";
-		menuCam.AddComponent<Camera>();
 
 		GameObject managers = Obj("Managers", r);
 		Add<GameStateManager>(managers);
@@ -136,6 +133,8 @@ public static class GameScene {
 		UIRoot uiRoot = menus.gameObject.AddComponent<UIRoot>();
 		uiRoot.manualHeight = 720;
 		Add<UICamera>(Obj("UICamera", menus)).gameObject.AddComponent<Camera>();
+		// The camera of the menus' 3D models goes with them: hidden during a mission.
+		Obj("MenuCamera", menus, 0f, 1.7f, 0f).AddComponent<Camera>();
 
 		md.openingSceneRoot = OpeningScenery(r);
 		md.openingRoot = Obj("Opening", menus);

@@ -76,10 +76,11 @@ public static class MissionScene {
 		director.directionalLight = Obj("directionalLight", r).AddComponent<Light>();
 
 		GameObject player = Obj("PlayerCamera", r);
+		player.tag = "MainCamera";
 		director.playerCamera = player.AddComponent<Camera>();
 		director.playerCamera.fieldOfView = 50f;
 		GameObject weaponCam = Obj("WeaponCamera", player.transform);
-		weaponCam.AddComponent<Camera>();
+		weaponCam.AddComponent<Camera>().cullingMask = 1 << LayerMask.NameToLayer("Gun");
 		WeaponCamera rig = Add<WeaponCamera>(weaponCam);
 		rig.armsRoot.AddComponent<Animation>();
 		rig.weaponParent.transform.parent = rig.armsRoot.transform;
@@ -101,6 +102,7 @@ public static class MissionScene {
 		uiCam.enabled = false;
 		InGameControls controls = ui.AddComponent<InGameControls>();
 		controls.nguiCamera = ui.AddComponent<UICamera>();
+		controls.switchWeaponClips = new AudioClip[] { new AudioClip("switchOut", 1f), new AudioClip("switchIn", 1f) };
 		Wire(controls);
 		controls.charCam = player.transform;
 		controls.zombieCollisionLayer = 1 << LayerMask.NameToLayer("ZombieHitCollider");
@@ -130,15 +132,14 @@ public static class MissionScene {
 		Model<MeshRenderer>(Obj("Tree", r, 20f, 0f, 30f)).gameObject.AddComponent<TreeBillboard>();
 		Model<MeshRenderer>(Obj("Billboard", r, -20f, 0f, 30f)).gameObject.AddComponent<FaceGameCamera>();
 		director.zombiePreview = Add<ZombiePreview>(Obj("ZombiePreview", r));
-		director.zombiePreview.zpRoot.AddComponent<Camera>();
-		Under(director.zombiePreview.zpRoot, director.zombiePreview.zpLabel, director.zombiePreview.skipButton);
+		Under(director.zombiePreview.zpRoot, director.zombiePreview.zpCamera, director.zombiePreview.zpLabel, director.zombiePreview.skipButton);
 
 		ZombieManager zm = Add<ZombieManager>(Obj("ZombieManager", r));
 		zm.zombiePrefabs = new Zombie[] { ZombiePrefab() };
 		zm.zombieDamageBarPrefab = Child<ZombieDamageBar>(prefabs, "ZombieDamageBar");
 		zm.zombieDamageBarPrefab.gameObject.AddComponent<UISlider>();
 		zm.zombieBulletRenderer.AddComponent<UIRoot>().manualHeight = 256;
-		zm.zombieBulletRendererCamera = zm.zombieBulletRenderer.AddComponent<Camera>();
+		Under(zm.zombieBulletRenderer, zm.zombieBulletRendererCamera);
 		zm.zombieBulletRendererCamera.enabled = false;
 		zm.zombieBulletRenderer.SetActive(false);
 		foreach (string name in new[] { "bulletTexPrefab", "bloodMistCone", "gorePrefab", "headExplodePrefab" }) {

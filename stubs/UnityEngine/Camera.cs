@@ -10,6 +10,7 @@ namespace UnityEngine {
 		public float orthographicSize = 5f;
 		public RenderTexture targetTexture;
 		public CameraClearFlags clearFlags = CameraClearFlags.SolidColor;
+		public int cullingMask = -1;    // the layers it draws
 
 		const float near = 0.3f, far = 1000f;
 

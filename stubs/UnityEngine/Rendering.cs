@@ -187,8 +187,8 @@ namespace UnityEngine {
 
 		internal virtual Mesh RenderMesh { get { return null; } }
 
-		// Seen by an enabled camera on an active object: the mesh's bounds (or the object's position
-		// when there is no mesh) lie at least partly inside the camera's view.
+		// Seen by an enabled camera on an active object that draws its layer: the mesh's bounds (or
+		// the object's position when there is no mesh) lie at least partly inside the camera's view.
 		public bool isVisible {
 			get {
 				if (!gameObject.activeInHierarchy) return false;
@@ -200,7 +200,7 @@ namespace UnityEngine {
 					r = (transform.TransformPoint(m.boundsMax) - transform.TransformPoint(m.boundsMin)).magnitude * 0.5f;
 				}
 				foreach (Camera cam in Camera.Active()) {
-					if (cam.Sees(c, r)) return true;
+					if ((cam.cullingMask & (1 << gameObject.layer)) != 0 && cam.Sees(c, r)) return true;
 				}
 				return false;
 			}
