@@ -14,8 +14,6 @@ public static class TapjoyPlugin {
 	public static event Action<TapjoyViewType> viewClosed;
 
 	static bool connected;
-	static string userID;
-	static bool displayAdAutoRefresh;
 
 	public static void RequestTapjoyConnect(string appID, string secretKey) {
 		connectCallSucceeded = null;
@@ -34,11 +32,9 @@ public static class TapjoyPlugin {
 	}
 
 	public static void SetUserID(string id) {
-		userID = id;
 	}
 
 	public static void EnableDisplayAdAutoRefresh(bool enable) {
-		displayAdAutoRefresh = enable;
 	}
 
 	public static void ShowOffersWithCurrencyID(string currencyID, bool enableCurrencySelector) {

@@ -2,25 +2,21 @@
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	// Records parameters and the state last crossfaded to. Root motion carries the body along its
+	// Records parameters. Root motion carries the body along its
 	// horizontal forward at the "Locomotion" float (the walking speed in units per second).
 	public class Animator : Behaviour {
-		public bool applyRootMotion = true;
-
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-		string state;
 
 		public void SetFloat(string name, float value) { floats[name] = value; }
 		public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
 		public void SetBool(string name, bool value) { bools[name] = value; }
-		public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
 		// A trigger is a bool parameter that stays set until a transition would consume it.
 		public void SetTrigger(string name) { bools[name] = true; }
-		public void CrossFade(string stateName, float transitionDuration) { state = stateName; }
+		public void CrossFade(string stateName, float transitionDuration) { }
 
 		internal override void EngineUpdate() {
-			if (!enabled || !applyRootMotion) return;
+			if (!enabled) return;
 			Vector3 forward = transform.forward;
 			forward.y = 0f;
 			if (forward.sqrMagnitude < 1e-8f) return;

@@ -169,12 +169,6 @@ namespace UnityEngine {
 			return go;
 		}
 
-		// Sends OnApplicationPause(paused) to the scripts of active objects.
-		public static void Pause(bool paused) {
-			foreach (MonoBehaviour b in behaviours.ToArray())
-				if (!b.destroyed && b.go.activeInHierarchy) CallMessage(b, "OnApplicationPause", paused);
-		}
-
 		// A level load: destroys every scene root not kept by DontDestroyOnLoad.
 		public static void DestroyLevelObjects() {
 			foreach (GameObject go in AllGameObjects())

@@ -9,7 +9,6 @@ namespace UnityEngine {
 	}
 
 	public class NavMeshPath {
-		public Vector3[] corners = new Vector3[0];
 		public NavMeshPathStatus status;
 	}
 
@@ -22,7 +21,6 @@ namespace UnityEngine {
 		}
 
 		public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path) {
-			path.corners = new Vector3[] { sourcePosition, targetPosition };
 			path.status = NavMeshPathStatus.PathComplete;
 			return true;
 		}

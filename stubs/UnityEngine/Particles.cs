@@ -1,11 +1,10 @@
-// Stand-in for UnityEngine.ParticleSystem: playback time and emitted particle count; nothing is drawn.
+// Stand-in for UnityEngine.ParticleSystem: playback time; nothing is drawn.
 namespace UnityEngine {
 	public class ParticleSystem : Component {
 		public float playbackSpeed = 1f;
 		public float time;
 
 		bool playing;
-		int emitted;
 
 		public void Play() { Play(true); }
 
@@ -17,7 +16,7 @@ namespace UnityEngine {
 			}
 		}
 
-		public void Emit(int count) { emitted += count; }
+		public void Emit(int count) { }
 
 		internal override void EngineUpdate() {
 			if (playing) time += Time.deltaTime * playbackSpeed;
