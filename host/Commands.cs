@@ -67,7 +67,8 @@ public static class Commands {
 	}
 
 	/// <summary>
-	/// NAME is a path from a scene root or a unique name; active objects win over inactive ones.
+	/// NAME with a "/" is a path from a scene root or the end of one, else an object's name; the first
+	/// active match in creation order, or null: inactive objects are never returned.
 	/// </summary>
 	public static GameObject Find(string name) {
 		List<GameObject> all = EngineLoop.AllGameObjects().Where(g => g != null).ToList();

@@ -96,8 +96,6 @@ public class SwapWeapons : MonoBehaviour {
 
 	/* Equipping the secondary as primary swaps the two */
 	void ClickedEquip( GameObject g ) {
-		if ( selectedGun == null ) return;
-
 		WeaponVO vo = GameStateManager.instance.GetWeaponVOForWeapon( selectedGun );
 		if ( isPrimary ) {
 			Gun oldPrimary = WeaponsManager.instance.GetPrimaryGun();

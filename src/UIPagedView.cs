@@ -15,8 +15,6 @@ public class UIPagedView : MonoBehaviour {
 	}
 
 	public void gotoPage( int page ) {
-		if ( page < 0 || page >= totalPages ) return;
-
 		currentPage = page;
 		int i = 0;
 		foreach ( Transform child in transform ) {

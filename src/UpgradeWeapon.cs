@@ -88,7 +88,6 @@ public class UpgradeWeapon : MonoBehaviour {
 	}
 
 	void BuyUpgrade( GunUpgrade upgrade, SinglePrice price ) {
-		if ( gun.IsUpgradePurchased( upgrade ) ) return;
 		if ( WeaponShop.Pay( price, GUIScreen.Upgrade ) ) {
 			GameStateManager.instance.AddUpgrade( gun, upgrade );
 			Debug.Log( "Bought upgrade " + upgrade.GetUpgradeID() + " for " + gun.weaponName );

@@ -78,7 +78,6 @@ public class WeaponShop : MonoBehaviour {
 
 	public static string GetZonesText( Gun gun ) {
 		int[] zones = gun.validZones;
-		if ( zones == null || zones.Length == 0 ) return string.Empty;
 		if ( zones.Length == 1 ) return "Zone " + zones[0];
 		return "Zones " + zones[0] + "-" + zones[zones.Length-1];
 	}
@@ -94,7 +93,6 @@ public class WeaponShop : MonoBehaviour {
 	}
 
 	void BuyWeapon( Gun gun, SinglePrice price ) {
-		if ( GameStateManager.instance.GetWeaponVOForWeapon( gun ) != null ) return;
 		if ( Pay( price, GUIScreen.Weapons ) ) {
 			GameStateManager.instance.AddWeapon( gun );
 			Debug.Log( "Bought " + gun.weaponName );
