@@ -2,17 +2,15 @@
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	// Records parameters. Root motion carries the body along its
-	// horizontal forward at the "Locomotion" float (the walking speed in units per second).
+	// Records the float parameters. Root motion carries the body along its horizontal forward at
+	// the "Locomotion" float (the walking speed in units per second).
 	public class Animator : Behaviour {
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 
 		public void SetFloat(string name, float value) { floats[name] = value; }
 		public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
-		public void SetBool(string name, bool value) { bools[name] = value; }
-		// A trigger is a bool parameter that stays set until a transition would consume it.
-		public void SetTrigger(string name) { bools[name] = true; }
+		public void SetBool(string name, bool value) { }
+		public void SetTrigger(string name) { }
 		public void CrossFade(string stateName, float transitionDuration) { }
 
 		internal override void EngineUpdate() {
