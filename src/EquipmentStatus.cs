@@ -145,6 +145,7 @@ public class EquipmentStatus {
 			message = "Gun not valid for this zone";
 			fix.fixType = EquipmentFixType.WrongZonePrimary;
 			fix.zoneNeeded = zone;
+			fix.weaponTypeNeededPrimary = requirement != null ? requirement.weaponType : primaryGun.weaponType;
 			return;
 		}
 

@@ -125,7 +125,7 @@ public class SwapWeapons : MonoBehaviour {
 	}
 
 	public void DoFixZonePrimary( EquipmentFix fix ) {
-		SelectFix( true, WeaponsManager.instance.GetWeaponForZoneLikePrimary( fix.zoneNeeded, true ) );
+		SelectFix( true, WeaponsManager.instance.GetWeaponForZoneAndWeaponType( fix.zoneNeeded, fix.weaponTypeNeededPrimary, true ) );
 	}
 
 	/* The primary is valid for the zone already; pick another owned weapon that is */

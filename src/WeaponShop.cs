@@ -114,7 +114,7 @@ public class WeaponShop : MonoBehaviour {
 	}
 
 	public void DoFixZonePrimary( EquipmentFix fix ) {
-		SelectFix( WeaponsManager.instance.GetWeaponForZoneLikePrimary( fix.zoneNeeded, false ) );
+		SelectFix( WeaponsManager.instance.GetWeaponForZoneAndWeaponType( fix.zoneNeeded, fix.weaponTypeNeededPrimary, false ) );
 	}
 
 	public void DoFixZoneSecondary( EquipmentFix fix ) {

@@ -71,19 +71,14 @@ public class WeaponsManager : MonoBehaviour {
 		return (Gun)GetWeaponForVO(GameStateManager.instance.GetSecondaryWeapon());
 	}
 
+	// The first gun for the zone other than the primary, which the secondary slot can't take.
 	public Gun GetWeaponForZone(int zone, bool ownedOnly) {
 		foreach (Gun g in GetSortedGuns()) {
-			if (IsValidForZone(g, zone) && (!ownedOnly || IsOwned(g))) {
+			if (g != GetPrimaryGun() && IsValidForZone(g, zone) && (!ownedOnly || IsOwned(g))) {
 				return g;
 			}
 		}
 		return null;
-	}
-
-	// A wrong zone fix names no weapon type, so a gun of the primary's type comes first.
-	public Gun GetWeaponForZoneLikePrimary(int zone, bool ownedOnly) {
-		Gun gun = GetWeaponForZoneAndWeaponType(zone, GetPrimaryGun().weaponType, ownedOnly);
-		return gun != null ? gun : GetWeaponForZone(zone, ownedOnly);
 	}
 
 	public List<Gun> GetWeaponsForZoneAndWeaponType(int zone, WeaponType type, bool ownedOnly) {

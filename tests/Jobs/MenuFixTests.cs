@@ -31,7 +31,7 @@ public class MenuFixTests {
 	}
 
 	[Fact]
-	public void AWrongZonePrimaryLeadsToAGunForTheZoneInTheShop() {
+	public void AWrongZonePrimaryLeadsToAGunOfItsTypeInTheShopThenToTheSwapScreen() {
 		Play.NewGame();
 		Menu.FinishTutorial();
 		ChooseSeries(2, "Zone2Series");
@@ -39,16 +39,29 @@ public class MenuFixTests {
 		ClickFix(2);
 		Assert.Equal("Ranger", Play.Shown("Weapons/weaponNameLabel"));
 		Assert.Equal("Zones 1-2", Play.Shown("Weapons/weaponZonesLabel"));
+
+		Menu.Give(40, 0);
+		Play.Do("click BuyButtonDouble(Clone)/goldRoot", "click backButton", "wait 1");
+		ClickFix(2);
+		Assert.Equal("Choose Primary Weapon", Play.Shown("Swap/headingLabel"));
+		Assert.Equal("Ranger", Play.Shown("Swap/weaponNameLabel"));
+		Play.Do("click equipButton", "wait 1");
+		Assert.Equal("Ready To Play!", Play.Shown("Zone2/rightSidePanel/equipmentStatus"));
 	}
 
+	// The primary fits the zone but can't fill the secondary slot.
 	[Fact]
-	public void AWrongZoneSecondaryLeadsToTheSwapScreenForTheSecondarySlot() {
+	public void AWrongZoneSecondaryLeadsToTheShopThenToTheSwapScreenForTheSecondarySlot() {
 		Play.NewGame();
 		Menu.FinishTutorial();
-		Menu.Own("Punisher");
 		GameStateManager.instance.SetSecondaryWeapon(Menu.Own("Equalizer"));
 		ChooseSeries(1, "Zone1Series");
 		Assert.Equal("Secondary gun not valid for this zone", Play.Shown("Zone1/rightSidePanel/equipmentStatus"));
+		ClickFix(1);
+		Assert.Equal("Punisher", Play.Shown("Weapons/weaponNameLabel"));
+
+		Menu.Give(25, 0);
+		Play.Do("click BuyButtonDouble(Clone)/goldRoot", "click backButton", "wait 1");
 		ClickFix(1);
 		Assert.Equal("Choose Secondary Weapon", Play.Shown("Swap/headingLabel"));
 		Assert.Equal("Punisher", Play.Shown("Swap/weaponNameLabel"));

@@ -26,9 +26,12 @@ public class EquipmentStatusTests : RuleTest {
 
 	[Fact]
 	public void PrimaryOutsideTheZoneBlocksBeforeAnyOtherCheck() {
-		EquipmentStatus s = new EquipmentStatus(Req(false, GunAttributes.MinPower(999), WeaponType.Handgun), sniper, pistol, 3);
+		EquipmentStatus s = new EquipmentStatus(Req(false, GunAttributes.MinPower(999), WeaponType.Shotgun), sniper, pistol, 3);
 		Expect(s, false, true, false, EquipmentFixType.WrongZonePrimary, "Gun not valid for this zone");
 		Assert.Equal(3, s.GetFix().zoneNeeded);
+		// The fix looks for a gun of the type the mission asks for, else of the primary's type.
+		Assert.Equal(WeaponType.Shotgun, s.GetFix().weaponTypeNeededPrimary);
+		Assert.Equal(WeaponType.Sniper, new EquipmentStatus(null, sniper, pistol, 3).GetFix().weaponTypeNeededPrimary);
 	}
 
 	[Fact]
