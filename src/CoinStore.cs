@@ -60,7 +60,7 @@ public class CoinStore : MonoBehaviour {
 		cashRoot.SetActive( view == CoinStoreView.Cash );
 	}
 
-	/* Shows the tab and highlights the smallest pack covering val (or the largest one) */
+	/* Shows the tab and highlights the cheapest pack covering val (the packs are listed cheapest first), or the largest one */
 	public void GoToOffer( CoinStoreView view, int val ) {
 		ShowView( view );
 		Currency currency = ( view == CoinStoreView.Cash ) ? Currency.Cash : Currency.Gold;
@@ -71,10 +71,9 @@ public class CoinStore : MonoBehaviour {
 			if ( item.currency != currency ) continue;
 			int coins = item.GetActualNumCoins();
 			if ( largest == null || coins > largest.GetActualNumCoins() ) largest = item;
-			if ( coins >= val && ( best == null || coins < best.GetActualNumCoins() ) ) best = item;
+			if ( coins >= val && best == null ) best = item;
 		}
 		if ( best == null ) best = largest;
-		if ( best == null ) return;
 
 		offerHighlight.transform.parent = best.transform;
 		offerHighlight.transform.localPosition = Vector3.zero;

@@ -84,6 +84,7 @@ public class ServerTests {
 		}
 	}
 
+	// Also: the best offer for a shortfall is the cheapest pack that covers it, the sale's.
 	[Fact]
 	public void ASaleInTheNewsRaisesAPacksCoins() {
 		using (TestServer server = new TestServer(TestServer.News)) {
@@ -92,6 +93,12 @@ public class ServerTests {
 			TestServer.WaitFor(() => Play.Shown("gold_small/quantCostLabel").Contains("Sale!"));
 			Assert.Equal("[00FF00]Sale! 150 Gold[-] | $0.99", Play.Shown("gold_small/quantCostLabel"));
 			Assert.Equal("140 Gold | $4.99", Play.Shown("gold_medium/quantCostLabel"));
+
+			Menu.Give(20, 0);
+			Play.Do("click backButton", "wait 1", "click weaponsShopButton", "wait 1", "click Weapons/grid/Punisher", "click BuyButtonDouble(Clone)/goldRoot");
+			Assert.StartsWith("You are short 5 Gold.", Play.Shown("modalRoot/message"));
+			Play.Do("click button1GO", "wait 1");
+			Assert.Equal("Best offer", Play.Shown("goldRoot/gold_small/offerHighlight/label"));
 		}
 	}
 

@@ -13,6 +13,19 @@ public class StoreTests {
 	}
 
 	[Fact]
+	public void APaidPackLandsItsCoinsInTheStatusBar() {
+		Play.NewGame();
+		Play.Do("click playButton", "wait 1", "click Lobby/moneyStoreButton", "wait 1");
+		Billing.SetPaysForTest(true);
+		try {
+			Play.Do("click gold_medium/buyButton", "wait 3");
+		} finally {
+			Billing.SetPaysForTest(false);
+		}
+		Assert.Equal("140", Play.Shown("goldLabel"));
+	}
+
+	[Fact]
 	public void ASmallGoldShortfallsVideosOpenTheGoldTabAndTheOffers() {
 		using (TestServer server = new TestServer()) {
 			Play.NewGame(server.url);
