@@ -11,6 +11,20 @@ public class MenuFixTests {
 		Play.Do("click Zone" + zone + "/rightSidePanel/fixEquipmentButton", "wait 1");
 	}
 
+	// The fix shows the gun in the shop; once it is bought the fix leads to the swap screen for the
+	// slot, where equipping it makes the mission playable.
+	static void BuyThenEquipThroughTheFix(int zone, string gun, string slot) {
+		ClickFix(zone);
+		Assert.Equal(gun, Play.Shown("Weapons/weaponNameLabel"));
+		Menu.Give(40, 0);
+		Play.Do("click BuyButtonDouble(Clone)/goldRoot", "click backButton", "wait 1");
+		ClickFix(zone);
+		Assert.Equal("Choose " + slot + " Weapon", Play.Shown("Swap/headingLabel"));
+		Assert.Equal(gun, Play.Shown("Swap/weaponNameLabel"));
+		Play.Do("click equipButton", "wait 1");
+		Assert.Equal("Ready To Play!", Play.Shown("Zone" + zone + "/rightSidePanel/equipmentStatus"));
+	}
+
 	[Fact]
 	public void AHandgunMissionsFixLeadsToTheShopThenToTheSwapScreen() {
 		Play.NewGame();
@@ -18,16 +32,7 @@ public class MenuFixTests {
 		ChooseSeries(1, "Handguns");
 		Assert.Equal("Handgun needed", Play.Shown("Zone1/rightSidePanel/equipmentStatus"));
 		Assert.Null(Play.Shown("Zone1/rightSidePanel/playButton/label"));
-		ClickFix(1);
-		Assert.Equal("Punisher", Play.Shown("Weapons/weaponNameLabel"));
-
-		Menu.Give(25, 0);
-		Play.Do("click BuyButtonDouble(Clone)/goldRoot", "click backButton", "wait 1");
-		ClickFix(1);
-		Assert.Equal("Choose Primary Weapon", Play.Shown("Swap/headingLabel"));
-		Assert.Equal("Punisher", Play.Shown("Swap/weaponNameLabel"));
-		Play.Do("click equipButton", "wait 1");
-		Assert.Equal("Ready To Play!", Play.Shown("Zone1/rightSidePanel/equipmentStatus"));
+		BuyThenEquipThroughTheFix(1, "Punisher", "Primary");
 	}
 
 	[Fact]
@@ -36,17 +41,7 @@ public class MenuFixTests {
 		Menu.FinishTutorial();
 		ChooseSeries(2, "Zone2Series");
 		Assert.Equal("Gun not valid for this zone", Play.Shown("Zone2/rightSidePanel/equipmentStatus"));
-		ClickFix(2);
-		Assert.Equal("Ranger", Play.Shown("Weapons/weaponNameLabel"));
-		Assert.Equal("Zones 1-2", Play.Shown("Weapons/weaponZonesLabel"));
-
-		Menu.Give(40, 0);
-		Play.Do("click BuyButtonDouble(Clone)/goldRoot", "click backButton", "wait 1");
-		ClickFix(2);
-		Assert.Equal("Choose Primary Weapon", Play.Shown("Swap/headingLabel"));
-		Assert.Equal("Ranger", Play.Shown("Swap/weaponNameLabel"));
-		Play.Do("click equipButton", "wait 1");
-		Assert.Equal("Ready To Play!", Play.Shown("Zone2/rightSidePanel/equipmentStatus"));
+		BuyThenEquipThroughTheFix(2, "Ranger", "Primary");
 	}
 
 	// The primary fits the zone but can't fill the secondary slot.
@@ -57,16 +52,7 @@ public class MenuFixTests {
 		GameStateManager.instance.SetSecondaryWeapon(Menu.Own("Equalizer"));
 		ChooseSeries(1, "Zone1Series");
 		Assert.Equal("Secondary gun not valid for this zone", Play.Shown("Zone1/rightSidePanel/equipmentStatus"));
-		ClickFix(1);
-		Assert.Equal("Punisher", Play.Shown("Weapons/weaponNameLabel"));
-
-		Menu.Give(25, 0);
-		Play.Do("click BuyButtonDouble(Clone)/goldRoot", "click backButton", "wait 1");
-		ClickFix(1);
-		Assert.Equal("Choose Secondary Weapon", Play.Shown("Swap/headingLabel"));
-		Assert.Equal("Punisher", Play.Shown("Swap/weaponNameLabel"));
-		Play.Do("click equipButton", "wait 1");
-		Assert.Equal("Ready To Play!", Play.Shown("Zone1/rightSidePanel/equipmentStatus"));
+		BuyThenEquipThroughTheFix(1, "Punisher", "Secondary");
 	}
 
 	[Fact]

@@ -22,7 +22,7 @@ public class MissionLostTests {
 	[Fact]
 	public void TheLastBulletSpentFails() {
 		MissionPlay.Start("Zone1Series", 10, () => {
-			GameStateManager.instance.SetPrimaryWeapon(GameStateManager.instance.AddWeapon(WeaponsManager.instance.GetGunForID("Punisher")));
+			GameStateManager.instance.SetPrimaryWeapon(Menu.Own("Punisher"));
 		});
 		for (int shots = 0; shots < 10; shots++) {
 			Assert.True(MissionPlay.InMission());

@@ -16,9 +16,10 @@ public static class MissionPlay {
 	/// </summary>
 	public static string Start(string series, int done = 0, Action give = null) {
 		Play.NewGame();
+		Menu.FinishTutorial();
 		foreach (MissionSeries ms in MissionManager.instance.GetAllMissionSeries()) {
-			if (ms.seriesID == "Tutorial" || ms.zoneNumber == 1 && ms.seriesName.Replace(" ", "") == series) {
-				foreach (Mission m in ms.missions.GetRange(0, ms.seriesID == "Tutorial" ? ms.missions.Count : done)) {
+			if (ms.zoneNumber == 1 && ms.seriesName.Replace(" ", "") == series) {
+				foreach (Mission m in ms.missions.GetRange(0, done)) {
 					GameStateManager.instance.AddCompletedMission(m.missionID);
 				}
 			}

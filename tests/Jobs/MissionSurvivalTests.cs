@@ -6,8 +6,8 @@ public class MissionSurvivalTests {
 	[Fact]
 	public void OutlastingTheClockWins() {
 		MissionPlay.Start("Survive!", 0, () => {
+			GameStateManager.instance.SetPrimaryWeapon(Menu.Own("RangerSniper"));
 			Gun ranger = WeaponsManager.instance.GetGunForID("RangerSniper");
-			GameStateManager.instance.SetPrimaryWeapon(GameStateManager.instance.AddWeapon(ranger));
 			foreach (GunUpgrade u in ranger.GetAllAvailableUpgrades()) {
 				if (u.category == GunUpgradeCategory.Ammo || u.category == GunUpgradeCategory.Barrel || u.category == GunUpgradeCategory.Stock) {
 					GameStateManager.instance.AddUpgrade(ranger, u);

@@ -28,7 +28,7 @@ public class TutorialTests {
 		Assert.Equal("50", Play.Shown("cashRewardLabel"));
 		Play.Do("wait 1");
 		Assert.Equal("50", Play.Shown("StatusBar/cashLabel"));
-		Assert.DoesNotContain("Exp LV 1", Play.Shown("experienceLabel"));
+		Assert.Equal("[FFFF00]Dark Heart[-] | Exp LV 8", Play.Shown("experienceLabel"));
 		Play.Do("click backButton", "wait 1", "click Lobby/playButton", "wait 1");
 		Assert.Equal("Zone 1 Series", Play.Shown("Zone1/grid/Zone1Series/heading"));
 	}

@@ -6,7 +6,8 @@ namespace Rules;
 
 // ZombieManager judges a mission's constraints every frame: it ends the mission on the first failure,
 // or as won once every constraint is met. The zombies here are Easiest ones, which stand still.
-// A time limit running out and a kill on a no-limbs mission fail in tests/Jobs/MissionLostTests.cs.
+// A time limit running out, the last bullet spent, a body shot on a headshots-only mission and a kill
+// on a no-limbs mission fail in tests/Jobs/MissionLostTests.cs; survival is won in MissionSurvivalTests.cs.
 public class MissionConstraintTests : MissionTest {
 	void Start(int numZombies, params MissionConstraint[] constraints) {
 		StartMission(ZombieDifficulty.Easiest, numZombies, new List<MissionConstraint>(constraints));
@@ -48,38 +49,21 @@ public class MissionConstraintTests : MissionTest {
 	}
 
 	[Fact]
-	public void SurvivalGoesOnUntilItsSecondsPass() {
-		StartMission(ZombieDifficulty.Easiest, 1, MissionConstraint.Survival(3));
-		RunUntil(2.7f);
+	public void TheLastAllowedShotWinsWhenItKillsWithinTwoSeconds() {
+		Start(1, new MissionConstraint(MissionType.KillAll, 0, 0), MissionConstraint.AmmoLimit(2));
+		InGameWeaponManager.instance.FireCurrentGun(false);
+		InGameWeaponManager.instance.FireCurrentGun(false);
+		EngineLoop.RunSeconds(1.5f);
 		Assert.False(Over());
-		RunUntil(3.3f);
+		Kill(Zombies()[0]);
+		EngineLoop.RunSeconds(1f);
 		Assert.True(Won());
 	}
 
 	[Fact]
-	public void TheLastAllowedShotFailsUnlessItKillsWithinTwoSeconds() {
-		foreach (bool kill in new[] { true, false }) {
-			Start(1, new MissionConstraint(MissionType.KillAll, 0, 0), MissionConstraint.AmmoLimit(2));
-			InGameWeaponManager.instance.FireCurrentGun(false);
-			InGameWeaponManager.instance.FireCurrentGun(false);
-			EngineLoop.RunSeconds(1.5f);
-			Assert.False(Over());
-			if (kill) Kill(Zombies()[0]);
-			EngineLoop.RunSeconds(1f);
-			Assert.True(Over());
-			Assert.Equal(kill, Won());
-		}
-	}
-
-	[Fact]
-	public void OnlyHeadshotsIsMetByHeadshotsAndFailsOnAnyOtherHit() {
-		Start(3, MissionConstraint.OnlyHeadshots());
+	public void OnlyHeadshotsIsMetByHeadshots() {
+		Start(2, MissionConstraint.OnlyHeadshots());
 		KillOneAndGoOn();
-		Shoot(Zombies()[0], Zombies()[0].lFootColl, 1);
-		EngineLoop.RunSeconds(0.5f);
-		Assert.True(Over());
-		Assert.False(Won());
-		Start(1, MissionConstraint.OnlyHeadshots());
 		KillOneAndWin();
 	}
 
