@@ -130,8 +130,6 @@ public static class GameScene {
 		MenuDirector md = root.AddComponent<MenuDirector>();
 		md.menusRoot = Obj("Menus", r);
 		Transform menus = md.menusRoot.transform;
-		UIRoot uiRoot = menus.gameObject.AddComponent<UIRoot>();
-		uiRoot.manualHeight = 720;
 		Add<UICamera>(Obj("UICamera", menus)).gameObject.AddComponent<Camera>();
 		// The camera of the menus' 3D models goes with them: hidden during a mission.
 		Obj("MenuCamera", menus, 0f, 1.7f, 0f).AddComponent<Camera>();

@@ -5,13 +5,9 @@ using UnityEngine;
 public class TubeRenderer : MonoBehaviour {
 	public class TubeVertex {
 		public Vector3 point;
-		public float radius;
-		public Color color;
 
 		public TubeVertex(Vector3 pt, float r, Color c) {
 			point = pt;
-			radius = r;
-			color = c;
 		}
 	}
 

@@ -46,7 +46,6 @@ namespace Holoville.HOTween {
 		internal List<KeyValuePair<string, object>> props = new List<KeyValuePair<string, object>>();
 		internal EaseType ease = EaseType.EaseOutQuad;
 		internal int loops = 1;
-		internal LoopType loopType;
 		internal TweenDelegate.TweenCallback onComplete;
 
 		public TweenParms Prop(string propName, object endVal) {
@@ -61,7 +60,6 @@ namespace Holoville.HOTween {
 
 		public TweenParms Loops(int loops, LoopType loopType) {
 			this.loops = loops;
-			this.loopType = loopType;
 			return this;
 		}
 
@@ -111,7 +109,7 @@ namespace Holoville.HOTween {
 			float e = done ? duration * parms.loops : elapsed;
 			int loop = Mathf.Min((int)(e / duration), done ? parms.loops - 1 : int.MaxValue);
 			float t = (e - loop * duration) / duration;
-			if (parms.loopType == LoopType.Yoyo && loop % 2 == 1) t = 1f - t;
+			if (loop % 2 == 1) t = 1f - t;
 			float k = Eased(parms.ease, t);
 			for (int i = 0; i < members.Length; i++) {
 				Set(members[i], Lerp(from[i], parms.props[i].Value, k));

@@ -55,20 +55,15 @@ public class UIToggle : MonoBehaviour {
 public class UIButton : MonoBehaviour {
 }
 
-// Lays out its active children in child order, row by row from the top left: maxPerLine to a
-// row (0 = all in one row), cellWidth apart across and cellHeight apart down.
+// Lays out its active children in child order, in one row cellWidth apart.
 public class UIGrid : MonoBehaviour {
 	public float cellWidth = 200f;
-	public float cellHeight = 200f;
-	public int maxPerLine = 0;
 
 	public void Reposition() {
 		int i = 0;
 		foreach (Transform child in transform) {
 			if (!child.gameObject.activeSelf) continue;
-			int x = maxPerLine > 0 ? i % maxPerLine : i;
-			int y = maxPerLine > 0 ? i / maxPerLine : 0;
-			child.localPosition = new Vector3(x * cellWidth, -y * cellHeight, child.localPosition.z);
+			child.localPosition = new Vector3(i * cellWidth, 0f, child.localPosition.z);
 			i++;
 		}
 	}

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine animation: Animator parameters with "Locomotion" root motion, and Animation clip queues.
+// Stand-in for UnityEngine animation: Animator parameters with "Locomotion" root motion, and Animation, which plays nothing.
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -23,35 +23,11 @@ namespace UnityEngine {
 	}
 
 	public class AnimationState {
-		public string name;
 		public float speed = 1f;
-		public float time;
-		// Clips carry no keys here; each plays for a second at speed 1.
-		public float length = 1f;
-
-		public AnimationState(string name) { this.name = name; }
 	}
 
-	// Plays queued clips one after another.
+	// Clips carry no keys here: nothing plays.
 	public class Animation : Behaviour {
-		readonly List<AnimationState> queue = new List<AnimationState>();
-		AnimationState current;
-
-		public AnimationState CrossFadeQueued(string animation) {
-			AnimationState s = new AnimationState(animation);
-			queue.Add(s);
-			return s;
-		}
-
-		internal override void EngineUpdate() {
-			if (!enabled) return;
-			if (current == null && queue.Count > 0) {
-				current = queue[0];
-				queue.RemoveAt(0);
-			}
-			if (current == null) return;
-			current.time += Time.deltaTime * current.speed;
-			if (current.time >= current.length) current = null;
-		}
+		public AnimationState CrossFadeQueued(string animation) { return new AnimationState(); }
 	}
 }

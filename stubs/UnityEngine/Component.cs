@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Component, Behaviour and MonoBehaviour: parts attached to a GameObject.
 // Scripts get Awake, Start, FixedUpdate, Update and coroutines from EngineLoop.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -13,17 +12,11 @@ namespace UnityEngine {
 		public override string name { get { return go.name; } set { go.name = value; } }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public Component GetComponent(string type) { return go.GetComponent(type); }
 		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
 
 		public Renderer renderer { get { return go.renderer; } }
-		public Light light { get { return go.light; } }
 		public Camera camera { get { return go.camera; } }
 		public AudioSource audio { get { return go.audio; } }
-		public Animation animation { get { return go.animation; } }
-		public ParticleSystem particleSystem { get { return go.particleSystem; } }
 		public Rigidbody rigidbody { get { return go.rigidbody; } }
 
 		// Engine-side work of stand-in components, once a frame after Update while the object is active

@@ -13,7 +13,6 @@ namespace UnityEngine {
 		internal bool keepOnLoad;   // DontDestroyOnLoad
 		readonly Transform trans;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) {
 			this.name = name;
 			trans = new Transform();
@@ -66,11 +65,6 @@ namespace UnityEngine {
 				if (c is T) return (T)(object)c;
 			return default(T);
 		}
-		public Component GetComponent(Type type) {
-			foreach (Component c in components)
-				if (type.IsInstanceOfType(c)) return c;
-			return null;
-		}
 		// By class name, as scripts name themselves.
 		public Component GetComponent(string type) {
 			foreach (Component c in components)
@@ -93,7 +87,6 @@ namespace UnityEngine {
 		}
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		// Calls the method of that name (any visibility, no or one parameter) on every script of an active object.
 		public void SendMessage(string methodName, object value, SendMessageOptions options) {

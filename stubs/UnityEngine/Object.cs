@@ -60,7 +60,6 @@ namespace UnityEngine {
 			return null;
 		}
 
-		public static Object Instantiate(Object original) { return Clone(original, false, Vector3.zero, Quaternion.identity); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
 			return Clone(original, true, position, rotation);
 		}

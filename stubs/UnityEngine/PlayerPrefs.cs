@@ -33,19 +33,19 @@ namespace UnityEngine {
 			}
 		}
 
-		public static int GetInt(string key, int defaultValue = 0) {
+		public static int GetInt(string key) {
 			object v;
-			return Prefs.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
+			return Prefs.TryGetValue(key, out v) && v is int ? (int)v : 0;
 		}
 
-		public static float GetFloat(string key, float defaultValue = 0f) {
+		public static float GetFloat(string key) {
 			object v;
-			return Prefs.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
+			return Prefs.TryGetValue(key, out v) && v is float ? (float)v : 0f;
 		}
 
-		public static string GetString(string key, string defaultValue = "") {
+		public static string GetString(string key) {
 			object v;
-			return Prefs.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
+			return Prefs.TryGetValue(key, out v) && v is string ? (string)v : "";
 		}
 
 		public static void SetInt(string key, int value) { Set(key, value); }

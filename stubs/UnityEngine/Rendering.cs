@@ -41,37 +41,30 @@ namespace UnityEngine {
 	}
 
 	public class Material : Object {
-		public Shader shader;
 		public Color color = Color.white;
 		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-		readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 		internal Renderer owner; // the renderer that made this copy for itself
 
 		public Material(Shader shader) {
-			this.shader = shader;
 			name = shader != null ? shader.name : "";
 		}
 
 		public Material(Material source) {
 			name = source.name;
-			shader = source.shader;
 			color = source.color;
 			textures = new Dictionary<string, Texture>(source.textures);
-			offsets = new Dictionary<string, Vector2>(source.offsets);
 		}
 
 		public Texture mainTexture {
 			get { Texture t; return textures.TryGetValue("_MainTex", out t) ? t : null; }
-			set { textures["_MainTex"] = value; }
 		}
 
 		public Vector2 mainTextureOffset {
-			get { Vector2 o; return offsets.TryGetValue("_MainTex", out o) ? o : Vector2.zero; }
-			set { offsets["_MainTex"] = value; }
+			set { }
 		}
 
 		public void SetTexture(string propertyName, Texture texture) { textures[propertyName] = texture; }
-		public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
+		public void SetTextureOffset(string propertyName, Vector2 offset) { }
 	}
 
 	public struct BoneWeight {
@@ -88,7 +81,6 @@ namespace UnityEngine {
 		Vector3[] verts = new Vector3[0];
 		Vector2[] uvs = new Vector2[0];
 		BoneWeight[] weights = new BoneWeight[0];
-		Matrix4x4[] poses = new Matrix4x4[0];
 		List<int[]> subMeshes = new List<int[]>();
 		internal Vector3 boundsMin, boundsMax;
 
@@ -99,7 +91,7 @@ namespace UnityEngine {
 		public int vertexCount { get { return verts.Length; } }
 		public Vector2[] uv { get { return (Vector2[])uvs.Clone(); } set { uvs = (Vector2[])value.Clone(); } }
 		public BoneWeight[] boneWeights { get { return (BoneWeight[])weights.Clone(); } set { weights = (BoneWeight[])value.Clone(); } }
-		public Matrix4x4[] bindposes { get { return (Matrix4x4[])poses.Clone(); } set { poses = (Matrix4x4[])value.Clone(); } }
+		public Matrix4x4[] bindposes { set { } }
 		public int subMeshCount { get { return subMeshes.Count; } }
 
 		// All submeshes' triangles in order; setting them makes one submesh.
@@ -163,7 +155,6 @@ namespace UnityEngine {
 		// The renderer's own copy of the first material, made on first use.
 		public Material material {
 			get { return Instance(0); }
-			set { sharedMaterial = value; }
 		}
 
 		public Material[] materials {
