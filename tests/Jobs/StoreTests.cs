@@ -2,23 +2,19 @@ using Xunit;
 
 public class StoreTests {
 
+	// Every purchase is unpaid but one a test makes paid.
 	[Fact]
-	public void BuyingAPackAnswersUnpaid() {
+	public void ABoughtPacksCoinsLandOnlyWhenItIsPaid() {
 		Play.NewGame();
 		Play.Do("click playButton", "wait 1", "click Lobby/moneyStoreButton", "wait 1");
 		Assert.Equal("Pouch of Gold", Play.Shown("gold_small/nameLabel"));
 		Play.Do("click gold_small/buyButton", "wait 1");
 		Assert.Equal("Purchase not completed", Play.Shown("modalRoot/heading"));
 		Assert.Equal(0, GameStateManager.instance.GetGold());
-	}
 
-	[Fact]
-	public void APaidPackLandsItsCoinsInTheStatusBar() {
-		Play.NewGame();
-		Play.Do("click playButton", "wait 1", "click Lobby/moneyStoreButton", "wait 1");
 		Billing.SetPaysForTest(true);
 		try {
-			Play.Do("click gold_medium/buyButton", "wait 3");
+			Play.Do("click button1GO", "click gold_medium/buyButton", "wait 3");
 		} finally {
 			Billing.SetPaysForTest(false);
 		}
