@@ -107,12 +107,11 @@ public class ServerTests {
 		using (TestServer server = new TestServer()) {
 			server.balance = "{\"cash\": 40, \"gold\": 7}";
 			Play.NewGame(server.url);
-			TestServer.WaitFor(() => !MenuDirector.instance.IsCheckingTJBalance());
-			Play.Do("click playButton", "wait 1");
+			Play.Do("click playButton");
+			TestServer.WaitFor(() => Play.Shown("cashLabel") == "40");
 			Assert.Equal("7", Play.Shown("goldLabel"));
-			Assert.Equal("40", Play.Shown("cashLabel"));
 			Assert.Equal("[FFFF00]Novice[-] | Exp LV 1", Play.Shown("experienceLabel"));
-			Assert.Equal("{\"cash\": 0, \"gold\": 0}", server.balance.Trim());
+			TestServer.WaitFor(() => server.balance.Trim() == "{\"cash\": 0, \"gold\": 0}");
 		}
 	}
 
