@@ -130,16 +130,7 @@ public class SwapWeapons : MonoBehaviour {
 
 	/* The primary is valid for the zone already; pick another owned weapon that is */
 	public void DoFixZoneSecondary( EquipmentFix fix ) {
-		Gun primary = WeaponsManager.instance.GetPrimaryGun();
-		Gun pick = null;
-		foreach ( WeaponVO vo in GameStateManager.instance.GetAllOwnedWeapons() ) {
-			Gun g = (Gun)WeaponsManager.instance.GetWeaponForVO( vo );
-			if ( g != null && g != primary && new List<int>( g.validZones ).Contains( fix.zoneNeeded ) ) {
-				pick = g;
-				break;
-			}
-		}
-		SelectFix( false, pick );
+		SelectFix( false, WeaponsManager.instance.GetWeaponForZone( fix.zoneNeeded, true ) );
 	}
 
 	public void DoFixWeaponTypePrimary( EquipmentFix fix ) {
