@@ -460,7 +460,7 @@ public class MenuDirector : MonoBehaviour
 		isGameActive = false;
 		
 		if (isSuccess) {
-			float accuracy = (float)shotsHit / (float)shotsTaken;
+			float accuracy = shotsTaken > 0 ? (float)shotsHit / (float)shotsTaken : 0f;
 			float expMult = Mathf.Lerp(0.5f, 2.0f, accuracy);
 			
 			ApplyReward(currentMission.reward, expMult);
@@ -801,6 +801,8 @@ public class MenuDirector : MonoBehaviour
 					isCheckingTJBalance = false;
 					yield break;
 				}
+			} else {
+				isCheckingTJBalance = false;
 			}
 		}
 	}

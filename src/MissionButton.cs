@@ -32,7 +32,7 @@ public class MissionButton : MonoBehaviour {
 
 	/// <summary>
 	/// Returns the first mission in the series that is not complete, or null when all are done;
-	/// Refresh dereferences the result without checking it.
+	/// Refresh then leaves the button as it is.
 	/// </summary>
 	private Mission GetNextMission() {
 		MissionSeries ms = series;
@@ -49,6 +49,9 @@ public class MissionButton : MonoBehaviour {
 	public void Refresh() {
 		Mission m = GetNextMission();
 		MissionSeries ms = series;
+		if ( m == null ) {
+			return;
+		}
 
 		if ( series.missions.Count > 1 ) {
 			heading.text = series.seriesName;

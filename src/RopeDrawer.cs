@@ -26,8 +26,9 @@ public class RopeDrawer : MonoBehaviour {
 	// Update is called once per frame
 	void Update () 
 	{
-		// The top end is refreshed every frame to follow its anchor.
+		// Both ends are refreshed every frame to follow their anchors.
 		startRope.point = topOfRopeTrans.position;
+		endRope.point = ropeInsertionPoint.position;
 		ropeRenderer.vertices = ropeVerts;
 	}
 }

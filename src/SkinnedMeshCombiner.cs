@@ -55,7 +55,7 @@ public class SkinnedMeshCombiner : MonoBehaviour
         }
         List<Matrix4x4> bindPoses = new List<Matrix4x4>();
         for (int i = 0; i < combinedBones.Count; i++)
-            bindPoses.Add(combinedBones[i].worldToLocalMatrix * transform.worldToLocalMatrix);
+            bindPoses.Add(combinedBones[i].worldToLocalMatrix);
 
         SkinnedMeshRenderer r = gameObject.AddComponent<SkinnedMeshRenderer>();
         r.sharedMesh = new Mesh();

@@ -378,8 +378,9 @@ public class Zombie : MonoBehaviour
 		float dieDamage = GetDieDamage();
 		
 		// The head is added without a null check. The head's slice threshold is 1, which is not
-		// scaled by dieDamage.
-		bodyPartDamages.Add (headColl, new BodyPartDamage(headColl, 0, 1,dieDamage));
+		// scaled by dieDamage; where dieDamage is higher it is dieDamage, so the head never severs
+		// before the zombie dies.
+		bodyPartDamages.Add (headColl, new BodyPartDamage(headColl, 0, Mathf.Max(1, dieDamage),dieDamage));
 		
 		// The torso can never reach its slice threshold.
 		if(torsoColl!=null) bodyPartDamages.Add (torsoColl, new BodyPartDamage(torsoColl, 0, float.MaxValue));

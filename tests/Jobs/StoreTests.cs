@@ -24,6 +24,8 @@ public class StoreTests {
 	[Fact]
 	public void ASmallGoldShortfallsVideosOpenTheGoldTabAndTheOffers() {
 		using (TestServer server = new TestServer()) {
+			// The check at the start gets a short answer and credits nothing; later checks still run.
+			server.balance = "{}";
 			Play.NewGame(server.url);
 			TestServer.WaitFor(() => !MenuDirector.instance.IsCheckingTJBalance());
 			Menu.Give(55, 0);

@@ -30,6 +30,8 @@ public class MissionConstraintTests : MissionTest {
 		StartMission(ZombieDifficulty.Easiest, 2);
 		KillOneAndGoOn();
 		KillOneAndWin();
+		// Won with no shot taken: the reward's 2 gold and 2 cash earn experience at half, 5 + 100.
+		Assert.Equal(105, GameStateManager.instance.GetNumExpPts());
 	}
 
 	[Fact]

@@ -16,7 +16,7 @@ public abstract class MissionTest : RuleTest {
 		GameScene.Load();
 		EngineLoop.RunSeconds(0.5f);
 		if (prepare != null) prepare(MenuDirector.instance.sceneCommonRoot.GetComponentsInChildren<ZombieManager>(true)[0].zombiePrefabs[0]);
-		mission = new Mission(1, 1, 0, difficulty, numZombies, new ZombieSetting("Scene_01_Zombie", Vector3.zero, 0), new MissionReward(1, 1, 1), "rule" + ++starts, null, constraints);
+		mission = new Mission(1, 1, 0, difficulty, numZombies, new ZombieSetting("Scene_01_Zombie", Vector3.zero, 0), new MissionReward(2, 2, 1), "rule" + ++starts, null, constraints);
 		UnityEngine.Random.seed = seed;
 		MenuDirector.instance.StartCoroutine(MenuDirector.instance.DoLoadLevel(mission, false));
 		EngineLoop.RunSeconds(1f);

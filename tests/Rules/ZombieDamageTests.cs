@@ -3,7 +3,8 @@ using Xunit;
 
 namespace Rules;
 
-// Damage per hit is the gun's power / 100; the head kills at the zombie's die damage and severs at 1;
+// Damage per hit is the gun's power / 100; the head kills at the zombie's die damage and severs at 1
+// (at the die damage where that is higher);
 // limbs sever at a share of the die damage: upper arm 0.6, forearm 0.4, hand 0.2, thigh 0.8, shin
 // 0.5, foot 0.25.
 public class ZombieDamageTests : MissionTest {
@@ -32,7 +33,7 @@ public class ZombieDamageTests : MissionTest {
 	}
 
 	[Fact]
-	public void TheHeadKillsAtTheDieDamageButSeversOnlyFromOne() {
+	public void TheHeadKillsAtTheDieDamageButSeversOnlyFromOneAndNeverBeforeItKills() {
 		StartMission(ZombieDifficulty.Easiest, 2, null, DieDamage);
 		Zombie a = Zombies()[0], b = Zombies()[1];
 		for (int i = 0; i < 13; i++) Shoot(a, a.headColl, 4);
@@ -44,6 +45,15 @@ public class ZombieDamageTests : MissionTest {
 		Shoot(b, b.headColl, 100);
 		Assert.DoesNotContain(b, Zombies());
 		Assert.True(b.IsBodyPartSevered(BodyPart.Head));
+
+		StartMission(ZombieDifficulty.Easiest, 1, null, p => p.variations[(int)ZombieDifficulty.Easiest].dieDamage = 1.5f);
+		Zombie c = Zombies()[0];
+		Shoot(c, c.headColl, 120);
+		Assert.Contains(c, Zombies());
+		Assert.False(c.IsBodyPartSevered(BodyPart.Head));
+		Shoot(c, c.headColl, 40);
+		Assert.DoesNotContain(c, Zombies());
+		Assert.True(c.IsBodyPartSevered(BodyPart.Head));
 	}
 
 	[Fact]
