@@ -109,11 +109,14 @@ public class ExperienceManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// At the top rank the next level is missing, so GetLevel returns a zero-point level and the
-	/// result falls back to InverseLerp over a reversed range.
+	/// At the top rank there is no next level, and the progress is full.
 	/// </summary>
 	public float GetPercentToNextLevel()
 	{
+		if(GetCurrentLevel().levNum == levels[levels.Count-1].levNum)
+		{
+			return 1f;
+		}
 		float currlevelPoints = GetCurrentLevel().points;
 		float currPoints = GetTotalExperiencePoints();
 		float nextLevelPoints = GetLevel(GetCurrentLevel().levNum+1).points;

@@ -110,8 +110,7 @@ public abstract class Gun : Weapon {
     }
 
     /// <summary>
-    /// A missing manager or record yields an empty list. An ID that is not found adds a null entry,
-    /// which makes GetAttributesWithUpgrades throw.
+    /// A missing manager or record yields an empty list. An ID that is not found is left out.
     /// </summary>
     public List<GunUpgrade> GetUpgradesPurchased(){
         List<UpgradeVO> upgradesPurchased = null;
@@ -126,7 +125,10 @@ public abstract class Gun : Weapon {
         }
         List<GunUpgrade> guns = new List<GunUpgrade>();
         foreach( UpgradeVO upVo in upgradesPurchased ){
-            guns.Add( FindUpgradeByID(upVo.upgradeID) );
+            GunUpgrade upgr = FindUpgradeByID(upVo.upgradeID);
+            if( upgr != null ){
+                guns.Add( upgr );
+            }
         }
         return guns;
     }

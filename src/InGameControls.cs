@@ -507,8 +507,15 @@ public class InGameControls : MonoBehaviour
 		return true;
 	}
 
+	bool isSwapping = false;
 	void ClickedSwapWeapons(GameObject g) //when the swap button (gun icon) is clicked, this is called
 	{
+		// A tap while the arms are still going down is ignored, so one swap is made.
+		if (isSwapping)
+		{
+			return;
+		}
+		isSwapping = true;
 		GameObject root = InGameWeaponManager.instance.GetCurrentWeapon().GetComponent<Gun>().armsRoot;
 		Vector3 p = root.transform.localPosition;
 		Vector3 goal = p;
@@ -535,6 +542,7 @@ public class InGameControls : MonoBehaviour
 
 	void SwapInNew() //function called after the swap animation is finished (after the gun has gone down)
 	{
+		isSwapping = false;
 		InGameWeaponManager.instance.SwapWeapons ();
 		InitCurrentWeapon ();
 		AudioSource.PlayClipAtPoint (switchWeaponClips[1], InGameWeaponManager.instance.GetCurrentWeapon().GetComponent<Gun>().armsRoot.gameObject.transform.position);

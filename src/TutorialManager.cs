@@ -59,6 +59,7 @@ public class TutorialManager : MonoBehaviour
 		if (!isDone)
 		{
 			message.ShowMessage("Tutorial", "Click Play to start killing zombies!", Vector3.zero);
+			UIEventListener.Get(MenuDirector.instance.lobbyRoot.GetComponent<Lobby>().playButton).onClick -= ClickedPlayLobby;
 			UIEventListener.Get(MenuDirector.instance.lobbyRoot.GetComponent<Lobby>().playButton).onClick += ClickedPlayLobby;
 		}
 	}

@@ -40,7 +40,7 @@ public class TutorialMessage
 		}
 		tutRoot.SetActive(false);
 		tutArrow.SetActive(false);
-        messageParent.SetActive(true);
+        messageParent.SetActive(false);
 	}
 	
 	public void ShowArrow(string arrowMessage, Vector3 loc, float rotation)

@@ -18,10 +18,14 @@ public class Utilities : MonoBehaviour
     {
         ps.Emit(1);
         Debug.Log(ps.time);
-        ParticleSystem[] childParticleSystems = ps.gameObject.GetComponentsInChildren<ParticleSystem>();
+        // The search also finds ps itself, which has emitted already.
+        ParticleSystem[] childParticleSystems = recurse ? ps.gameObject.GetComponentsInChildren<ParticleSystem>() : new ParticleSystem[0];
         foreach (ParticleSystem childPs in childParticleSystems)
         {
-            childPs.Emit(1);
+            if (childPs != ps)
+            {
+                childPs.Emit(1);
+            }
         }
     }
 

@@ -79,7 +79,8 @@ public class Zombie : MonoBehaviour
 	
 	void StartAudio()
 	{
-		// The coroutine runs on MenuDirector, so it keeps running when this object is disabled.
+		// The coroutine runs on MenuDirector, so it keeps running when this object is disabled,
+		// until the object is destroyed.
 		MenuDirector.instance.StartCoroutine(DoMakeZombieNoises());
 	}
 	
@@ -94,7 +95,7 @@ public class Zombie : MonoBehaviour
 				headColl.gameObject.AddComponent<AudioSource>();
 			}
 			// Hanging zombies keep moaning even after death, and they moan only while visible.
-			while(!isDead || isHanging)
+			while(this != null && (!isDead || isHanging))
 			{
 				float sndDelay = 0;
 				if(headColl && !headColl.audio.isPlaying)
@@ -1062,9 +1063,12 @@ public class Zombie : MonoBehaviour
 		}
 	}
 	
+	private int numStops = 0;
+	
 	IEnumerator DoStopForASec(float t, float power)
 	{
 		isStopped = true;
+		numStops++;
 		
 		if(navAgent)
 		{
@@ -1098,7 +1102,12 @@ public class Zombie : MonoBehaviour
 		// Stronger hits stun longer. With power 2 the stun lasts 1.5 × the base time.
 		yield return new WaitForSeconds(t * Mathf.Lerp(1f, 1.5f, power/2f));
 		
-		isStopped = false;
+		// Only the last stun still running lets the zombie go again.
+		numStops--;
+		if(numStops == 0)
+		{
+			isStopped = false;
+		}
 	}
 	
 	IEnumerator DoKeepFollowing()
@@ -1124,11 +1133,10 @@ public class Zombie : MonoBehaviour
 					hasValidPath = navAgent.SetDestination(dest);
 				}
 				
-				// Ends of the loop: the loop never ends while the object lives, even after death
-				// or when the game is inactive. The middle branch still lets a nearby zombie
-				// attack when the game is inactive or the zombie is dead, but it skips re-pathing.
-				// The loop ends only when the object is gone, inactive, has no agent, or is
-				// hanging.
+				// Ends of the loop: the loop never ends while the living object lives, even when
+				// the game is inactive. The middle branch still lets a nearby zombie attack when
+				// the game is inactive, but it skips re-pathing. The loop ends when the zombie is
+				// dead, or the object is gone, inactive, has no agent, or is hanging.
 				if(Vector3.Distance(headColl.transform.position, Director.instance.playerCamera.transform.position) < 2)
 				{
 					Director.instance.inGameControls.ZombieAttack(this);
@@ -1146,7 +1154,7 @@ public class Zombie : MonoBehaviour
 					}
 				}
 			}
-			else if(gameObject && gameObject.activeInHierarchy && navAgent && !isHanging)
+			else if(!isDead && gameObject && gameObject.activeInHierarchy && navAgent && !isHanging)
 			{
 				if(Vector3.Distance(headColl.transform.position, Director.instance.playerCamera.transform.position) < 2 && !isCrawling && !isAttackingNow)
 				{

@@ -1010,6 +1010,7 @@ static public ZombieManager instance;
 		finUVs /= numI;
 
 		StartCoroutine(this.DoAddBulletMark(zombie, smr.transform.TransformPoint(ZombieManager.staticMesh.vertices[close[0]]/smr.transform.localScale.x), finUVs, r));
+		Destroy(m);
 		
 		zombie.GotShot(hit, r);
 		zombie.AttackPlayer(0.3f);

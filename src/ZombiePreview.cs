@@ -82,9 +82,8 @@ public class ZombiePreview : MonoBehaviour {
 			Vector3 potentialSpot = zoms[i].gameObject.transform.position + Vector3.up * 2.0f + nominalForward * (-4.0f);
 			Vector3 relativePos = zoms[i].gameObject.transform.position - potentialSpot;
 			RaycastHit hit;
-			// The second argument to Ray is used as a direction, but it is given Euler angles in
-			// degrees, so the ray does not aim at the zombie.
-			if (Physics.Raycast(new Ray(potentialSpot, Quaternion.LookRotation(relativePos).eulerAngles), out hit, 20.0f)) {
+			// Looks from the spot toward the zombie to see whether anything blocks the view.
+			if (Physics.Raycast(new Ray(potentialSpot, relativePos), out hit, 20.0f)) {
 				if (hit.collider.gameObject.layer == LayerMask.NameToLayer("ZombieHitCollider")) {
 				}
 				else
@@ -97,9 +96,7 @@ public class ZombiePreview : MonoBehaviour {
 			
 
 			// Set this zombie's get position	
-			zpRoot.transform.position = zoms[i].gameObject.transform.position + Vector3.up * 2.0f + nominalForward * (-4.0f);				
-			// The position above always uses the default offset, 2 up and 4 back, so potentialSpot
-			// has no effect on where the camera ends up.
+			zpRoot.transform.position = potentialSpot;
 			zpRoot.transform.LookAt( zoms[i].gameObject.transform );
 			
 			// Wait for some amount of time
@@ -110,8 +107,8 @@ public class ZombiePreview : MonoBehaviour {
 			
 			// Move over to next zombie
 			if (i < zoms.Count - 1) {
-				// Uses the same offset as the framing step, so the tween ends exactly where the
-				// next pass of the loop will place the camera.
+				// Uses the default offset of the framing step; where that spot is blocked, the next
+				// pass of the loop moves the camera on to the higher spot.
 				Vector3 nextPos = zoms[i+1].gameObject.transform.position + Vector3.up * 2.0f + nominalForward * (-4.0f);				
 				float dist = Vector3.Distance(nextPos, zpRoot.transform.position);
 				// At 50 units or more the move is not tweened and the next pass jumps the camera
