@@ -113,7 +113,7 @@ public class ExperienceManager : MonoBehaviour
 	/// </summary>
 	public float GetPercentToNextLevel()
 	{
-		if(GetCurrentLevel().levNum == levels[levels.Count-1].levNum)
+		if(GetPointsToNextLevel() == 0)
 		{
 			return 1f;
 		}
