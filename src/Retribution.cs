@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using HoloCore;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 

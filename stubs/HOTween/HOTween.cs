@@ -163,11 +163,7 @@ namespace Holoville.HOTween.Core {
 	}
 }
 
-// The game imports these two namespaces without using anything from them; a type makes each exist.
+// The game imports this namespace without using anything from it; a type makes it exist.
 namespace Holoville.HOTween.Plugins {
 	static class PluginsNamespace { }
-}
-
-namespace HoloCore {
-	static class HoloCoreNamespace { }
 }
