@@ -8,10 +8,9 @@ public class SpecialOpsSniper : SniperRifle {
 	
 	
 	/// <summary>
-	/// The "new" static list hides the base class's upgrades field, so this class keeps its own
-	/// catalogue; code that reads the base field directly does not see these entries.
+	/// This class keeps its own static catalogue, shared by all its instances.
 	/// </summary>
-	protected static new List<GunUpgrade> upgrades = new List<GunUpgrade>();
+	protected static List<GunUpgrade> upgrades = new List<GunUpgrade>();
 
 	/// <summary>
 	/// Runs once per type before first use; every instance shares the one list, so anything that

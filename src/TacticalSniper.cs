@@ -8,10 +8,10 @@ public class TacticalSniper : SniperRifle {
 	
 	
 	/// <summary>
-	/// The "new" static list hides the base class's upgrades field, so this class keeps its own
-	/// catalogue, separate from SpecialOpsSniper's even though the entries match.
+	/// This class keeps its own static catalogue, separate from SpecialOpsSniper's even though
+	/// the entries match.
 	/// </summary>
-	protected static new List<GunUpgrade> upgrades = new List<GunUpgrade>();
+	protected static List<GunUpgrade> upgrades = new List<GunUpgrade>();
 
 	/// <summary>
 	/// Runs once per type before first use; every instance shares the one list, so any change to
