@@ -573,30 +573,30 @@ public class Zombie : MonoBehaviour
 			
 		if(currSpeed > 0.03f)
 		{
-			Vector3 targeterPos ;
+			Vector3 targetPos ;
 			if( hasValidPath || Vector3.Distance(transform.position, Director.instance.playerCamera.transform.position)>10 )
 			{
-				targeterPos = navAgent.steeringTarget;
+				targetPos = navAgent.steeringTarget;
 			}
 			else
 			{
-				targeterPos = Director.instance.playerCamera.transform.position;
+				targetPos = Director.instance.playerCamera.transform.position;
 			}
 			
-			Quaternion rot = Quaternion.LookRotation(targeterPos - transform.position);
+			Quaternion rot = Quaternion.LookRotation(targetPos - transform.position);
 
 			// Turning strength grows with the cube of speed over 0..3. For example, at speed 1.5
 			// the fraction is 0.5, so the slerp factor is 0.125 × 0.2 = 0.025 per frame. A crawler
 			// uses 10, which gives a factor of 1.25 and turns it fully at once.
 			float frac = Mathf.InverseLerp(0, 3, currSpeed);
 			
-			float roto = 0.2f;
+			float turnStrength = 0.2f;
 			if(isCrawling)
 			{
-				roto = 10f;
+				turnStrength = 10f;
 			}
 			
-			Quaternion targetRot = Quaternion.Slerp(transform.rotation, rot, ((frac*frac*frac))*roto);
+			Quaternion targetRot = Quaternion.Slerp(transform.rotation, rot, frac*frac*frac*turnStrength);
 			
 			transform.rotation = targetRot;
 		}

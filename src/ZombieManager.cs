@@ -146,13 +146,13 @@ static public ZombieManager instance;
 	/// </summary>
 	WoundCanvas GetUnusedWoundCanvas()
 	{
-		int hi = 0;
+		int index = 0;
 		bool found = false;
 		for(int i = 0; i<woundCanvases.Length; i++)
 		{
 			if(!woundCanvases[i].isUsed)
 			{
-				hi = i;
+				index = i;
 				found = true;
 				break;
 			}
@@ -161,8 +161,8 @@ static public ZombieManager instance;
 		{
 			Debug.LogError("Error, no unused woundCanveses");
 		}
-		woundCanvases[hi].isUsed = true;
-		return woundCanvases[hi];
+		woundCanvases[index].isUsed = true;
+		return woundCanvases[index];
 	}
 	
 	/// <summary>
@@ -238,11 +238,11 @@ static public ZombieManager instance;
 			// thrown away and tried again.
 			Vector2 randPt = UnityEngine.Random.insideUnitCircle;
 			
-			Vector2 splot = new Vector2(startPt.x, startPt.z);
+			Vector2 flatStart = new Vector2(startPt.x, startPt.z);
 			
-			Vector2 fop = (randPt * maxDistance) + splot;
+			Vector2 candidate = (randPt * maxDistance) + flatStart;
 			
-			float d = Vector2.Distance(fop, splot);
+			float d = Vector2.Distance(candidate, flatStart);
 			
 			if(d < minDistance)
 			{
@@ -257,7 +257,7 @@ static public ZombieManager instance;
 			
 			// Casts down from 30 above the start height to find the ground under the candidate
 			// point.
-			Ray r = new Ray(new Vector3(fop.x, startPt.y + 30, fop.y), Vector3.down);
+			Ray r = new Ray(new Vector3(candidate.x, startPt.y + 30, candidate.y), Vector3.down);
 			RaycastHit hit = new RaycastHit();
 			if(Physics.Raycast(r, out hit, 1000))
 			{
@@ -315,45 +315,45 @@ static public ZombieManager instance;
 	int GetNewZombieID()
 	{
 		bool found = false;
-		int pot = 0;
+		int id = 0;
 		while(!found)
 		{
-			pot = UnityEngine.Random.Range(1, int.MaxValue);
-			if(!this.zombies.ContainsKey(pot))
+			id = UnityEngine.Random.Range(1, int.MaxValue);
+			if(!this.zombies.ContainsKey(id))
 			{
 				found = true;	
 			}
 		}	
-		return pot;
+		return id;
 	}
 	
 	Zombie GetZombiePrefabWithDifficulty(ZombieDifficulty zd)
 	{
-		List<Zombie> preffed = new List<Zombie>();
+		List<Zombie> matching = new List<Zombie>();
 		for(int i = 0; i<zombiePrefabs.Length; i++)
 		{
 			if(zombiePrefabs[i].HasDifficulty(zd))
 			{
-				preffed.Add(zombiePrefabs[i]);
+				matching.Add(zombiePrefabs[i]);
 			}
 		}
-		if(preffed.Count < 1)
+		if(matching.Count < 1)
 		{
 			Debug.LogError("None found with difficulty: " + zd.ToString());
 		}
-		// If no prefab matches, preffed is empty, and Range(0,0) returns 0, so this throws after
+		// If no prefab matches, matching is empty, and Range(0,0) returns 0, so this throws after
 		// the error log.
-		return preffed[UnityEngine.Random.Range(0, preffed.Count)];
+		return matching[UnityEngine.Random.Range(0, matching.Count)];
 	}
 	
 	void AddZombies(ZombieDifficulty difficulty, int num, Vector3 startPt, float yRotStart, float rotRange)
 	{
 		for(int i = 0; i<num; i++)
 		{
-			Zombie prefabbed = GetZombiePrefabWithDifficulty(difficulty);
-			Zombie z = NGUITools.AddChild(this.zombieRoot.gameObject, prefabbed.gameObject).GetComponent<Zombie>();
+			Zombie prefab = GetZombiePrefabWithDifficulty(difficulty);
+			Zombie z = NGUITools.AddChild(this.zombieRoot.gameObject, prefab.gameObject).GetComponent<Zombie>();
 			z.InitWithDifficulty(difficulty);
-			AddZombie(prefabbed, z, GetZombieSpawnSpot(startPt, yRotStart, rotRange, currentMission.setting.minZomDist, currentMission.setting.maxZomDist, currentMission.setting.isPlatform), UnityEngine.Random.Range(0f, 360));
+			AddZombie(prefab, z, GetZombieSpawnSpot(startPt, yRotStart, rotRange, currentMission.setting.minZomDist, currentMission.setting.maxZomDist, currentMission.setting.isPlatform), UnityEngine.Random.Range(0f, 360));
 			
 		}
 	}
@@ -392,15 +392,15 @@ static public ZombieManager instance;
 		AddZombies(difficulty, numGuys, startPt, yRotStart, rotRange);
 		int numLeft = num - numGuys;
 		
-		int num1 = 0;
-		int num2 = 0;
+		int numOneEasier = 0;
+		int numTwoEasier = 0;
 		if(numLeft > 0)
 		{
-			num1 = UnityEngine.Random.Range(0, numLeft+1);
-			num2 = numLeft - num1;
+			numOneEasier = UnityEngine.Random.Range(0, numLeft+1);
+			numTwoEasier = numLeft - numOneEasier;
 			
-			AddZombies(difficulty-1, num1, startPt, yRotStart, rotRange);
-			AddZombies(difficulty-2, num2, startPt, yRotStart, rotRange);
+			AddZombies(difficulty-1, numOneEasier, startPt, yRotStart, rotRange);
+			AddZombies(difficulty-2, numTwoEasier, startPt, yRotStart, rotRange);
 		}
 	}
 	
@@ -460,8 +460,7 @@ static public ZombieManager instance;
 		// On survival missions every zombie charges straight away.
 		if(MissionManager.instance.IsSurvivalMission(currentMission))
 		{
-			List<Zombie> nook = GetLivingZombies();
-			foreach(Zombie z in nook)
+			foreach(Zombie z in living)
 			{
 				z.AttackPlayer(0.3f);
 			}
@@ -555,10 +554,10 @@ static public ZombieManager instance;
 			return MissionConstraintStatus.Achieved;
 		}
 		
-		List<Zombie> livng = GetLivingZombies();
-		for(int i = 0; i<livng.Count; i++)
+		List<Zombie> living = GetLivingZombies();
+		for(int i = 0; i<living.Count; i++)
 		{
-			if(livng[i].IsAnyNonHeadshots())
+			if(living[i].IsAnyNonHeadshots())
 			{
 				return MissionConstraintStatus.Failed;
 			}
@@ -766,9 +765,9 @@ static public ZombieManager instance;
 		}
 		z.AdjustScale();
 		
-		// One in five zombies, outside Scene_06_Zombie, gets placed over a gore chunk and plays
+		// One in five zombies, outside the treehouse, gets placed over a gore chunk and plays
 		// its eating animation.
-		if(UnityEngine.Random.value < 0.2f && !MenuDirector.instance.GetCurrentMission().setting.levelName.Equals("Scene_06_Zombie"))
+		if(UnityEngine.Random.value < 0.2f && !MenuDirector.instance.GetCurrentMission().setting.levelName.Equals(ZombieSetting.Treehouse))
 		{
 			//place a chunk o' gore near this guy
 			GameObject go = NGUITools.AddChild(this.zombieRoot.gameObject, this.gorePrefab);
@@ -843,15 +842,15 @@ static public ZombieManager instance;
 	
 	public List<Zombie> GetLivingZombies()
 	{
-		List<Zombie> toR = new List<Zombie>();
+		List<Zombie> living = new List<Zombie>();
 		foreach(ZombieContainer zc in zombies.Values)
 		{
 			if(zc.zombie != null)
 			{
-				toR.Add(zc.zombie);
+				living.Add(zc.zombie);
 			}
 		}
-		return toR;
+		return living;
 	}
 	
 	public int GetNumLivingZombies()
@@ -864,11 +863,11 @@ static public ZombieManager instance;
 				num ++;
 			}
 		}
-		ccc ++;
+		numLivingCounts ++;
 		return num;
 	}
 	
-	int ccc = 0;
+	int numLivingCounts = 0;
 	
 	public void ShotFired(float loudness, RaycastHit hit)
 	{
@@ -1020,11 +1019,11 @@ static public ZombieManager instance;
 	IEnumerator DoAddBulletMark(Zombie z, Vector3 pt, Vector2 uvInd, Ray r)
 	{
 		
-		GameObject bmc = GameObject.Instantiate(bloodMistCone) as GameObject;
-		Destroy(bmc, 3);
-		bmc.transform.position = pt;
-		bmc.transform.LookAt(r.origin);
-		ParticleSystem[] pses = bmc.GetComponentsInChildren<ParticleSystem>();
+		GameObject bloodMist = GameObject.Instantiate(bloodMistCone) as GameObject;
+		Destroy(bloodMist, 3);
+		bloodMist.transform.position = pt;
+		bloodMist.transform.LookAt(r.origin);
+		ParticleSystem[] pses = bloodMist.GetComponentsInChildren<ParticleSystem>();
 		foreach(ParticleSystem ps in pses)
 		{
 			ps.Play();
