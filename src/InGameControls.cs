@@ -444,10 +444,10 @@ public class InGameControls : MonoBehaviour
 					val = secNightVisionUsed;
 					max = secAttributes.nightVisionTime;
 				}
-				nightVisionProgress.value = 1f - (val)/(max);
+				nightVisionProgress.value = 1f - val/max;
 				// When the time is used up, night vision is switched off through the same toggle
 				// the button uses, so the darkener is restored too.
-				if ((val) /(max) >= 1f && nightVision.gameObject.activeInHierarchy)
+				if (val/max >= 1f && nightVision.gameObject.activeInHierarchy)
 				{
 					ClickedNightVision(null);
 				}
@@ -517,8 +517,7 @@ public class InGameControls : MonoBehaviour
 		}
 		isSwapping = true;
 		GameObject root = InGameWeaponManager.instance.GetCurrentWeapon().GetComponent<Gun>().armsRoot;
-		Vector3 p = root.transform.localPosition;
-		Vector3 goal = p;
+		Vector3 goal = root.transform.localPosition;
 		goal.y -= 0.5f; //make it go down 0.5 units
 		// The arms drop 0.5 units over 0.2 s, and the weapon swap happens only when that animation
 		// finishes.
@@ -632,7 +631,7 @@ public class InGameControls : MonoBehaviour
 		float range = 0.18f;
 		float time = 1.2f;
 		// Shake amplitude falls linearly from 0.18 at stability 0 to nothing at stability 1.
-		range = Mathf.Lerp (range, 0f, (InGameWeaponManager.instance.GetAttributes ().stability / 1f));
+		range = Mathf.Lerp (range, 0f, InGameWeaponManager.instance.GetAttributes ().stability);
 
 		dummyZoomShake.transform.localPosition = new Vector3 (-range, 0f, 0f);
 		// The x sway runs on localPosition over 1.2 s, and the y sway borrows localScale.x over
@@ -684,8 +683,7 @@ public class InGameControls : MonoBehaviour
 		ZoomOut ();
 
 		GameObject root = InGameWeaponManager.instance.GetCurrentWeapon().GetComponent<Gun>().armsRoot;
-		Vector3 p = root.transform.localPosition;
-		Vector3 goal = p;
+		Vector3 goal = root.transform.localPosition;
 		goal.y -= 0.5f; //make it go down 0.5 units
 		HOTween.To (root.transform, 0.5f, new TweenParms().Prop ("localPosition", goal));
 	}
@@ -858,8 +856,8 @@ public class InGameControls : MonoBehaviour
 			float rec = InGameWeaponManager.instance.GetAttributes ().recoil;
 			// Recoil 0–100 maps to a kick of 0.1–3 degrees. It returns over 0.1–2.5 s, so recoil
 			// 50 kicks about 1.55 and recovers in about 1.3 s.
-			float serRec = Mathf.Lerp (0.1f, 3f, rec / 100f);
-			fireUpTween = HOTween.To (dummyFireMove.transform, 0.1f, new TweenParms ().Prop ("localPosition", new Vector3(-serRec, 0f, 0f)).OnComplete (FireBackDown));
+			float recoilKick = Mathf.Lerp (0.1f, 3f, rec / 100f);
+			fireUpTween = HOTween.To (dummyFireMove.transform, 0.1f, new TweenParms ().Prop ("localPosition", new Vector3(-recoilKick, 0f, 0f)).OnComplete (FireBackDown));
 		}
 	}
 
@@ -950,7 +948,7 @@ public class InGameControls : MonoBehaviour
 		rotTarget = target;
 	}
 
-	Vector2 lastDelt;
+	Vector2 lastDelta;
 
 	void DraggedView (GameObject g, Vector2 delta)
 	{
@@ -958,7 +956,7 @@ public class InGameControls : MonoBehaviour
 		{
 			return;
 		}
-		lastDelt = delta;
+		lastDelta = delta;
 		RotateView (delta);
 	}
 
@@ -972,8 +970,7 @@ public class InGameControls : MonoBehaviour
 		{
 			// On release, the negated last drag delta is applied once, which undoes the final drag
 			// step.
-			Vector3 dragLastFrame = -lastDelt;
-			RotateView(dragLastFrame);
+			RotateView(-lastDelta);
 		}
 	}
 
