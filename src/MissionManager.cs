@@ -75,7 +75,7 @@ public class MissionManager : MonoBehaviour {
 	}
 
 	public void LoadLevelForMission(Mission m) {
-		if (m.staminaUsed <= GameStateManager.instance.GetStamina() * 10f) {
+		if (m.staminaUsed <= GameStateManager.instance.GetStamina() * GameStateManager.maxStamina) {
 			// Runs on the MenuDirector, which outlives the screens and levels it hides.
 			MenuDirector.instance.StartCoroutine(MenuDirector.instance.DoLoadLevel(m));
 		} else {

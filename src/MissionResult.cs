@@ -108,10 +108,10 @@ public class MissionResult : MonoBehaviour {
 		} else {
 			nextButton.SetActive( false );
 
-			// Restart is hidden when the mission's stamina cost is more than ten times
-			// GetStamina(). For example, staminaUsed 25 with stamina 2 gives 25 > 20, so the
-			// button is hidden.
-			if ( m.staminaUsed > GameStateManager.instance.GetStamina() * 10f ) {
+			// Restart is hidden when the mission's stamina cost is more than the stamina points
+			// left, GetStamina() times maxStamina (10). For example, staminaUsed 2 with stamina
+			// 0.15 gives 2 > 1.5, so the button is hidden.
+			if ( m.staminaUsed > GameStateManager.instance.GetStamina() * GameStateManager.maxStamina ) {
 				restartButton.SetActive( false );
 			} else {
 				restartButton.SetActive( true );
