@@ -57,9 +57,7 @@ public class Director : MonoBehaviour {
 	/// Returns 0 at 10 units or closer and 1 at 70 or farther, clamped; 40 units gives 0.5.
 	/// </summary>
 	public float GetFogDensity(float distanceToCamera) {
-		float ret = Mathf.InverseLerp(10, 70, distanceToCamera);
-		
-		return ret;
+		return Mathf.InverseLerp(10, 70, distanceToCamera);
 	}
 	
 	// Use this for initialization
@@ -87,9 +85,9 @@ public class Director : MonoBehaviour {
 		}
 	}
 	
-	public static string DateToString(DateTime par1) {
+	public static string DateToString(DateTime date) {
 		// The "u" format writes the date as "yyyy-MM-dd HH:mm:ssZ".
-		return par1.ToString("u");
+		return date.ToString("u");
 	}
 	
 	/// <summary>

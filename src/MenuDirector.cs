@@ -102,11 +102,11 @@ public class MenuDirector : MonoBehaviour
 	}
 	
 	private void InitChartboost() {
-		Chartboost.didFailToCacheInterstitialEvent += (CBLocation obj) => {
-			Debug.LogError("Didn't cache interstitial at " + obj);
+		Chartboost.didFailToCacheInterstitialEvent += (CBLocation location) => {
+			Debug.LogError("Didn't cache interstitial at " + location);
 		};
-		Chartboost.didCacheInterstitialEvent += (CBLocation obj) => {
-			Debug.Log("Cached interstitial at " + obj);
+		Chartboost.didCacheInterstitialEvent += (CBLocation location) => {
+			Debug.Log("Cached interstitial at " + location);
 		};
 		
 		Debug.Log ("Chartboost initting");
@@ -133,8 +133,8 @@ public class MenuDirector : MonoBehaviour
 		};
 		
 		TapjoyPlugin.EnableDisplayAdAutoRefresh(false);
-		TapjoyPlugin.viewClosed += (TapjoyViewType obj) => {
-			if (obj == TapjoyViewType.OffersWebView) {
+		TapjoyPlugin.viewClosed += (TapjoyViewType viewType) => {
+			if (viewType == TapjoyViewType.OffersWebView) {
 				StartCoroutine(DoCheckTJBalance());
 			}
 		};
@@ -225,8 +225,7 @@ public class MenuDirector : MonoBehaviour
 		if (Application.levelCount >= 10) {
 			return true;
 		}
-		bool isRet = Application.CanStreamedLevelBeLoaded("Baked") || isExtraLevelsDownloaded; 
-		return isRet;
+		return Application.CanStreamedLevelBeLoaded(ZombieSetting.CityFoggy) || isExtraLevelsDownloaded;
 	}
 	
 	public void ShowOpeningScreen(bool show) {
@@ -460,7 +459,7 @@ public class MenuDirector : MonoBehaviour
 		isGameActive = false;
 		
 		if (isSuccess) {
-			float accuracy = shotsTaken > 0 ? (float)shotsHit / (float)shotsTaken : 0f;
+			float accuracy = shotsTaken > 0 ? (float)shotsHit / shotsTaken : 0f;
 			float expMult = Mathf.Lerp(0.5f, 2.0f, accuracy);
 			
 			ApplyReward(currentMission.reward, expMult);
