@@ -104,8 +104,7 @@ public class Lobby : MonoBehaviour {
 	}
 
 	void ShowPrimaryWeapon() {
-		GameObject displaySpot = weaponDisplaySpotPrimary;
-		GameObject weaponInDisplay = NGUITools.AddChild( displaySpot, primaryGun.shopDisplayPrefab );
+		GameObject weaponInDisplay = NGUITools.AddChild( weaponDisplaySpotPrimary, primaryGun.shopDisplayPrefab );
 		// The instance copies the prefab's own local position and rotation so the model keeps its
 		// authored pose under the display spot.
 		weaponInDisplay.transform.localPosition = primaryGun.shopDisplayPrefab.transform.localPosition;
@@ -123,8 +122,7 @@ public class Lobby : MonoBehaviour {
 		if ( zones != null && zones.Length == 1 )
 			weaponZonePrimary.text = "Zone " + zones[0];
 		else if ( zones != null && zones.Length > 1 ) {
-			int zLen = zones.Length;
-			weaponZonePrimary.text = "Zones " + zones[0] + "-" + zones[zLen-1];
+			weaponZonePrimary.text = "Zones " + zones[0] + "-" + zones[zones.Length-1];
 		}
 
 		gunProgressPrimary.gameObject.SetActive( true );
@@ -173,8 +171,7 @@ public class Lobby : MonoBehaviour {
 			unequipSecondaryButton.SetActive( true );
 		}
 
-		GameObject displaySpot = weaponDisplaySpotSecondary;
-		GameObject weaponInDisplay = NGUITools.AddChild( displaySpot, secondaryGun.shopDisplayPrefab );
+		GameObject weaponInDisplay = NGUITools.AddChild( weaponDisplaySpotSecondary, secondaryGun.shopDisplayPrefab );
 		weaponInDisplay.transform.localPosition = secondaryGun.shopDisplayPrefab.transform.localPosition;
 		weaponInDisplay.transform.localRotation = secondaryGun.shopDisplayPrefab.transform.localRotation;
 		Utilities.SetAllLayers( weaponInDisplay, weaponInDisplay.layer );
@@ -185,8 +182,7 @@ public class Lobby : MonoBehaviour {
 		if ( zones != null && zones.Length == 1 )
 			weaponZoneSecondary.text = "Zone " + zones[0];
 		else if ( zones != null && zones.Length > 1 ) {
-			int zLen = zones.Length;
-			weaponZoneSecondary.text = "Zones " + zones[0] + "-" + zones[zLen-1];
+			weaponZoneSecondary.text = "Zones " + zones[0] + "-" + zones[zones.Length-1];
 		}
 		
 		gunProgressSecondary.gameObject.SetActive( true );
@@ -201,7 +197,6 @@ public class Lobby : MonoBehaviour {
 			upgradeButtonSecondary.SetActive( true );
 		}
 		
-		gunStatsWindowSecondary.gameObject.SetActive( true );
 		gunStatsWindowSecondary.gameObject.SetActive( true );
 		gunStatsWindowSecondary.SetStats( secondaryGun.baseAttributes, 
 			secondaryGun.GetAllAvailableUpgrades(), secondaryGun.GetUpgradesPurchased(), null );

@@ -35,10 +35,9 @@ public class MissionButton : MonoBehaviour {
 	/// Refresh then leaves the button as it is.
 	/// </summary>
 	private Mission GetNextMission() {
-		MissionSeries ms = series;
-		for ( int i = 0; i < ms.missions.Count; i++ ) {
-			if ( GameStateManager.instance.IsMissionComplete( ms.missions[i] ) == false ) {
-				return ms.missions[i];
+		for ( int i = 0; i < series.missions.Count; i++ ) {
+			if ( GameStateManager.instance.IsMissionComplete( series.missions[i] ) == false ) {
+				return series.missions[i];
 			}
 		}
 		
@@ -48,7 +47,6 @@ public class MissionButton : MonoBehaviour {
 
 	public void Refresh() {
 		Mission m = GetNextMission();
-		MissionSeries ms = series;
 		if ( m == null ) {
 			return;
 		}
@@ -66,7 +64,7 @@ public class MissionButton : MonoBehaviour {
 			// this one. For example, level 3 of 5 gives (3-1)/5 = 0.4.
 			progressBar.value = ( m.levelNum - 1f ) / series.missions.Count;
 		} else {
-			heading.text = ms.seriesName;
+			heading.text = series.seriesName;
 			if ( m.instructions != null ) {
 				description.text = m.instructions;
 			} else {

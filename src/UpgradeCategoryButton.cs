@@ -41,17 +41,15 @@ public class UpgradeCategoryButton : MonoBehaviour
 		
 		buttonText.text = cat.ToString();
 		
-		WeaponVO wvo = GameStateManager.instance.GetWeaponVOForWeapon( gun );
-		
 		float totalCategoryUpgrades = WeaponsManager.instance.GetGunUpgradesForCategory( g, cat ).Count;
 		
 		// The owned upgrade count doubles as the level. For example, 2 owned of 5 shows "Level 2"
 		// and sets the slider to 0.4.
-		float percent = WeaponsManager.instance.GetOwnedGunUpgradesForCategory( g, cat ).Count;
+		float numOwned = WeaponsManager.instance.GetOwnedGunUpgradesForCategory( g, cat ).Count;
 		
-		levelNum.text = "Level "+percent.ToString("n0");
+		levelNum.text = "Level "+numOwned.ToString("n0");
 		
-		upgradeProgress.value = (float)percent/(float)totalCategoryUpgrades;
+		upgradeProgress.value = numOwned/totalCategoryUpgrades;
 	}
 	
 	public GunUpgradeCategory GetCategory()

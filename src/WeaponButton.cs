@@ -41,9 +41,7 @@ public class WeaponButton : MonoBehaviour
 		}
 		else if ( validZones != null && validZones.Length > 1 )
 		{
-			int count = validZones.Length;
-
-			zonesText.text = "Zones "+validZones[0]+"-"+validZones[count-1];
+			zonesText.text = "Zones "+validZones[0]+"-"+validZones[validZones.Length-1];
 		} 
 		
 		//activate the owned sprite accordingly
