@@ -53,7 +53,7 @@ public abstract class Gun : Weapon {
             float sqRootValue = Mathf.Sqrt( estimatedGoldValue / 20.0f );
             // Level 0 maps to 1 and level 5 maps to 3; Mathf.Lerp clamps, so levels above 5 stay
             // at 3.
-            float progressionN = Mathf.Lerp( 1.0f, 3.0f, (float)gu.levelNum/5.0f );
+            float progressionN = Mathf.Lerp( 1.0f, 3.0f, gu.levelNum/5.0f );
             // Categories without a case keep these huge multipliers, which make those upgrades
             // effectively unaffordable.
             float goldMult = 100000.0f;
@@ -123,14 +123,14 @@ public abstract class Gun : Weapon {
         if( upgradesPurchased == null ){
             upgradesPurchased = new List<UpgradeVO>();
         }
-        List<GunUpgrade> guns = new List<GunUpgrade>();
+        List<GunUpgrade> upgrades = new List<GunUpgrade>();
         foreach( UpgradeVO upVo in upgradesPurchased ){
             GunUpgrade upgr = FindUpgradeByID(upVo.upgradeID);
             if( upgr != null ){
-                guns.Add( upgr );
+                upgrades.Add( upgr );
             }
         }
-        return guns;
+        return upgrades;
     }
 
     public bool IsUpgradePurchased( GunUpgrade ug ){
@@ -156,9 +156,9 @@ public abstract class Gun : Weapon {
 
     GunUpgrade FindUpgradeByID(string upgradeID){
         List<GunUpgrade> availableUpgrades = GetAllAvailableUpgrades();
-        foreach( GunUpgrade gun in availableUpgrades ){
-            if( gun.GetUpgradeID().Equals(upgradeID) ){
-                return gun;
+        foreach( GunUpgrade upgrade in availableUpgrades ){
+            if( upgrade.GetUpgradeID().Equals(upgradeID) ){
+                return upgrade;
             }
         }
         Debug.LogError( "Couldn't find upgrade : " + upgradeID + " for gun: " + weaponID );
@@ -177,10 +177,10 @@ public abstract class Gun : Weapon {
 
         yield return new WaitForSeconds(delay);
 
-        AudioClip[] cl = WeaponsManager.instance.GetSoundForGun(sound, this);
+        AudioClip[] clips = WeaponsManager.instance.GetSoundForGun(sound, this);
 
         float timeAccum = 0.0f;
-        foreach( AudioClip clip in cl ){
+        foreach( AudioClip clip in clips ){
             if( timeAccum > maxTime ){
                 break;
             }

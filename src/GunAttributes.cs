@@ -15,11 +15,11 @@ public class GunAttributes : System.IComparable<GunAttributes>{
     /// still leave a tail such as 1.2000001.
     /// </summary>
     static float Floor(float value, int decimals = 1){
-        float power = Mathf.Pow(10, (float)decimals);
+        float power = Mathf.Pow(10, decimals);
         return Mathf.Floor(value * power)/power;
     }
     static float Ceil(float value, int decimals = 1){
-        float power = Mathf.Pow(10, (float)decimals);
+        float power = Mathf.Pow(10, decimals);
         return Mathf.Ceil(value * power)/power;
     }
     /// <summary>
@@ -127,7 +127,7 @@ public class GunAttributes : System.IComparable<GunAttributes>{
             9999999, //reloadTime
             999999, //fireTime
             0, //capacity
-            00f, //night 
+            0f, //night 
             9999999, //loudness
             9999999 //recoil
         );
@@ -159,7 +159,7 @@ public class GunAttributes : System.IComparable<GunAttributes>{
 			Mathf.Lerp(ga1.maxZoom, ga2.maxZoom, t),
 			Mathf.Lerp(ga1.reloadTime, ga2.reloadTime, t),
 			Mathf.Lerp(ga1.fireTime, ga2.fireTime, t),
-			(int)Mathf.Lerp((float)ga1.capacity, (float)ga2.capacity, t),
+			(int)Mathf.Lerp(ga1.capacity, ga2.capacity, t),
 			Mathf.Lerp(ga1.nightVisionTime, ga2.nightVisionTime, t),
 			Mathf.Lerp(ga1.loudness, ga2.loudness, t),
 			Mathf.Lerp(ga1.recoil, ga2.recoil, t)

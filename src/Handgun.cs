@@ -53,8 +53,8 @@ public abstract class Handgun : Gun {
 
         // Example: 0.8 / fireTime 0.4 gives speed 2. A zero fireTime or reloadTime gives an
         // infinite speed.
-        float fireAnimTime = GetNormalFireAnimationTime() / fireTime;
-        float reloadAnimTime = GetNormalReloadAnimationTime() / reloadTime;
+        float fireSpeed = GetNormalFireAnimationTime() / fireTime;
+        float reloadSpeed = GetNormalReloadAnimationTime() / reloadTime;
 
         // A shot count that is a multiple of capacity means the magazine is empty and a full
         // reload plays. A capacity of 0 throws here.
@@ -65,10 +65,10 @@ public abstract class Handgun : Gun {
             StartCoroutine( DoPlayGunSound(GunSound.BetweenShotReload, 0.3f, fireTime) );
         }
 
-        armsRoot.animation.CrossFadeQueued( "Fire" ).speed = fireAnimTime;
+        armsRoot.animation.CrossFadeQueued( "Fire" ).speed = fireSpeed;
         // Returns true only when this shot triggers a reload.
         if( shotsTaken % cap == 0 ){
-            armsRoot.animation.CrossFadeQueued( "ReloadHandgun" ).speed = reloadAnimTime;
+            armsRoot.animation.CrossFadeQueued( "ReloadHandgun" ).speed = reloadSpeed;
             return true;
         }
         else {

@@ -126,7 +126,7 @@ public class MissionRequirement
         {
             // Level 36 gives exactly 1 (fully upgraded); level 18 gives 17/35 ≈ 0.49. Levels past
             // 36 go beyond 1, so the result depends on whether GunAttributes.Lerp clamps.
-            float LERP = ((float)m.levelNum - 1f) / 35f;
+            float lerpAmount = (m.levelNum - 1f) / 35f;
             GunAttributes maxAttrs = null;
             // Zone choice here differs from the base table: every zone other than 1 and 2,
             // including above 3, lerps toward the zone 3 guns, while the base for zone 4+ uses
@@ -179,7 +179,7 @@ public class MissionRequirement
             //now lerp
             if (maxAttrs != null)
             {
-                minAttributes = GunAttributes.Lerp(minAttributes, maxAttrs, LERP);
+                minAttributes = GunAttributes.Lerp(minAttributes, maxAttrs, lerpAmount);
             }
 
             //finally, if the level is not dark enough, no night vision is required

@@ -29,13 +29,13 @@ public class Utilities : MonoBehaviour
         }
     }
 
-    public static void SetPlaybackSpeed(ParticleSystem f, float s)
+    public static void SetPlaybackSpeed(ParticleSystem ps, float speed)
     {
-        f.playbackSpeed = s;
-        ParticleSystem[] childParticleSystems = f.gameObject.GetComponentsInChildren<ParticleSystem>();
+        ps.playbackSpeed = speed;
+        ParticleSystem[] childParticleSystems = ps.gameObject.GetComponentsInChildren<ParticleSystem>();
         foreach (ParticleSystem childPs in childParticleSystems)
         {
-            childPs.playbackSpeed = s;
+            childPs.playbackSpeed = speed;
         }
     }
 

@@ -164,7 +164,7 @@ public class WeaponsManager : MonoBehaviour {
 				numOwned++;
 			}
 		}
-		return (float)numOwned / (float)all.Count;
+		return (float)numOwned / all.Count;
 	}
 
 	/// <summary>
