@@ -210,8 +210,8 @@ public class EquipmentStatus {
 
 		// A secondary gun outside the zone only triggers a recommendation; it never blocks play.
 		if ( secondaryGun != null ) {
-			List<int> secondaryzones = new List<int>( secondaryGun.validZones );
-			if ( secondaryzones.Contains( zone ) == false ) {
+			List<int> secondaryZones = new List<int>( secondaryGun.validZones );
+			if ( secondaryZones.Contains( zone ) == false ) {
 				fixesReq = false;
 				canPlay = true;
 				fixesRec = true;

@@ -117,12 +117,12 @@ public class ExperienceManager : MonoBehaviour
 		{
 			return 1f;
 		}
-		float currlevelPoints = GetCurrentLevel().points;
+		float currLevelPoints = GetCurrentLevel().points;
 		float currPoints = GetTotalExperiencePoints();
 		float nextLevelPoints = GetLevel(GetCurrentLevel().levNum+1).points;
 		
 		// E.g. 600 points at level 3 (400) toward level 4 (800) gives 0.5.
-		return Mathf.InverseLerp(currlevelPoints, nextLevelPoints, currPoints);
+		return Mathf.InverseLerp(currLevelPoints, nextLevelPoints, currPoints);
 	}
 	
 	/// <summary>

@@ -24,14 +24,14 @@ public class MissionsZone1 : MissionsZone
 			
 			
 			// number of zombies increases
-			int mnz = (int) Mathf.Lerp(1, 5, (float) levelN/100);
+			int minZoms = (int) Mathf.Lerp(1, 5, (float) levelN/100);
 			// Lerp over levelN/100 never reaches t=1, so at level 99 the range is 4..7 zombies; at
 			// level 0 it is 1..2.
-			int mxz = (int) Mathf.Lerp(2, 8, (float) levelN/100);
+			int maxZoms = (int) Mathf.Lerp(2, 8, (float) levelN/100);
 			
 			// Levels come in blocks of ten: levelN 0-9 map to level 1, 90-99 to level 10. Only the
 			// first ten are Intro difficulty.
-			gm.Add (new Mission (1, 1+levelN/10, 1.0f, levelN < 10 ? ZombieDifficulty.Intro : ZombieDifficulty.Easy, rand.Next(mnz, mxz + 1),
+			gm.Add (new Mission (1, 1+levelN/10, 1.0f, levelN < 10 ? ZombieDifficulty.Intro : ZombieDifficulty.Easy, rand.Next(minZoms, maxZoms + 1),
 			                     CommonZombieSettings.GetZone1Setting(rand),
 			                     R(rand.Next (0,3), rand.Next (30, 51)),
 								 "Z1GR"+levelN

@@ -9,7 +9,7 @@ public class SkinnedMeshCombiner : MonoBehaviour
 
     void Awake()
     {
-        SkinnedMeshRenderer[] smrs = base.GetComponentsInChildren<SkinnedMeshRenderer>();
+        SkinnedMeshRenderer[] smrs = GetComponentsInChildren<SkinnedMeshRenderer>();
         List<Transform> combinedBones = new List<Transform>();
         List<BoneWeight> combinedBoneWeights = new List<BoneWeight>();
         List<CombineInstance> combine = new List<CombineInstance>();

@@ -66,12 +66,12 @@ public class StatusBar : MonoBehaviour {
 	}
 
 	void ClickedBack(GameObject g){
-		GUIScreen gr = MenuDirector.instance.GetCurrentScreen ();
-		GameObject guiobj = MenuDirector.instance.GetRootForGUI (gr);
+		GUIScreen screen = MenuDirector.instance.GetCurrentScreen ();
+		GameObject screenRoot = MenuDirector.instance.GetRootForGUI (screen);
 		// A screen with a BackHandler component gets its own ClickedBack message; otherwise the
 		// director handles going back.
-		if(guiobj.GetComponent("BackHandler") != null){
-			guiobj.SendMessage("ClickedBack");
+		if(screenRoot.GetComponent("BackHandler") != null){
+			screenRoot.SendMessage("ClickedBack");
 		}else{
 			MenuDirector.instance.ClickedBack();
 		}

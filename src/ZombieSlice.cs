@@ -36,31 +36,31 @@ public class ZombieSlice : MonoBehaviour {
 	/// </summary>
 	public void Slice(Transform sliceTrans, float rootToTip = 0, bool isNeck = false, bool isExplode = false)
 	{
-		GameObject[] str = LimbHacker.instance.severByJoint(this.gameObject, sliceTrans.gameObject.name, rootToTip);
+		GameObject[] parts = LimbHacker.instance.severByJoint(this.gameObject, sliceTrans.gameObject.name, rootToTip);
 
-		ZombieManager.instance.StartCoroutine(ZombieManager.instance.MakePartsSleep(str));
+		ZombieManager.instance.StartCoroutine(ZombieManager.instance.MakePartsSleep(parts));
 
 		Debug.Log("Adding sliced parts!");
 
-		this.GetComponent<Zombie>().container.deadParts.Add(str[0]);
-		this.GetComponent<Zombie>().container.deadParts.Add(str[1]);
+		this.GetComponent<Zombie>().container.deadParts.Add(parts[0]);
+		this.GetComponent<Zombie>().container.deadParts.Add(parts[1]);
 
 		GameObject go = GameObject.Instantiate(ZombieManager.instance.bloodExplosion.gameObject) as GameObject;
 		// For the neck, the blood effect is attached to the joint on the severed piece; on an
 		// explosion that piece is swapped for the head explosion prefab.
 		if(isNeck)
 		{
-			Transform loc = FindRecursively(str[0].transform, sliceTrans.gameObject.name);
+			Transform loc = FindRecursively(parts[0].transform, sliceTrans.gameObject.name);
 			go.transform.parent = loc;
 			go.transform.localPosition = new Vector3(0, 0, 0);
 			go.transform.localRotation = Quaternion.identity;
 			if(isExplode)
 			{
-				GameObject he = GameObject.Instantiate(ZombieManager.instance.headExplodePrefab, sliceTrans.position, Quaternion.identity) as GameObject;
-				this.GetComponent<Zombie>().container.deadParts.Add(he);
+				GameObject headExplosion = GameObject.Instantiate(ZombieManager.instance.headExplodePrefab, sliceTrans.position, Quaternion.identity) as GameObject;
+				this.GetComponent<Zombie>().container.deadParts.Add(headExplosion);
 				
-				// The blood effect is a child of str[0], so destroying it destroys the effect too.
-				Destroy(str[0]);
+				// The blood effect is a child of parts[0], so destroying it destroys the effect too.
+				Destroy(parts[0]);
 			}
 		}
 		else
