@@ -14,7 +14,7 @@ public class MissionsZone1 : MissionsZone
 		// Changing this seed reshuffles every free-play mission's zombie count, scene and reward.
 		int rseed = 2983042;
 		
-		List<Mission> gm = new List<Mission>();
+		List<Mission> missions = new List<Mission>();
 		
 		
 		// Local fixed seed: the 100 free-play missions come out the same on every run, as long as
@@ -31,7 +31,7 @@ public class MissionsZone1 : MissionsZone
 			
 			// Levels come in blocks of ten: levelN 0-9 map to level 1, 90-99 to level 10. Only the
 			// first ten are Intro difficulty.
-			gm.Add (new Mission (1, 1+levelN/10, 1.0f, levelN < 10 ? ZombieDifficulty.Intro : ZombieDifficulty.Easy, rand.Next(minZoms, maxZoms + 1),
+			missions.Add (new Mission (1, 1+levelN/10, 1.0f, levelN < 10 ? ZombieDifficulty.Intro : ZombieDifficulty.Easy, rand.Next(minZoms, maxZoms + 1),
 			                     CommonZombieSettings.GetZone1Setting(rand),
 			                     R(rand.Next (0,3), rand.Next (30, 51)),
 								 "Z1GR"+levelN
@@ -42,7 +42,7 @@ public class MissionsZone1 : MissionsZone
 		MissionSeries ms = new MissionSeries(
 			MissionSeriesType.Grind,
 			1,
-			gm,
+			missions,
 			"Free Play Missions"
 			);
 		
@@ -52,33 +52,33 @@ public class MissionsZone1 : MissionsZone
 	
 	public override MissionSeries CreateNormalMissionSeries() {
 		
-		List<Mission> m0 = new List<Mission>();
+		List<Mission> missions = new List<Mission>();
 				
 		// With g nonzero, R ignores the c value given here and picks its own gold from g; e.g.
 		// R(1, 22, 1) yields 16..24.
-		m0.Add(new Mission(1, 1, 1.0f, ZombieDifficulty.Intro, 1, CommonZombieSettings.YosemiteEasier, R (1, 22, 1), "bZ1P1", null, null, null));
-		m0.Add (new Mission(1, 2, 1.0f, ZombieDifficulty.Intro, 2, CommonZombieSettings.BusHill1, R (1, 24, 1), "bZ1P2", null, null, null));
-		m0.Add (new Mission(1, 3, 1.0f, ZombieDifficulty.Intro, 2, CommonZombieSettings.Yosemite1, R (1, 25, 1), "bZ1P3", null, null, null).WithConstraint(MissionConstraint.OnlyHeadshots()));
-		m0.Add (new Mission(1, 4, 1.0f, ZombieDifficulty.Intro, 3, CommonZombieSettings.Desert1, R (2, 36, 10), "bZ1P4", null, null, null).WithDarkness(0.85f));
-		m0.Add (new Mission(1, 5, 1.0f, ZombieDifficulty.Intro, 5, CommonZombieSettings.Desert2, R (2, 41, 10), "bZ1P5", null, null, null).WithConstraint(MissionConstraint.KillNumZoms(3)));
-		m0.Add (new Mission(1, 6, 1.0f, ZombieDifficulty.Easy, 2, CommonZombieSettings.Yosemite1Backward, R (2, 50, 10), "bZ1P6", null, null, null).WithConstraint(MissionConstraint.NoHands()));
-		m0.Add (new Mission(1, 7, 1.0f, ZombieDifficulty.Easy, 2, CommonZombieSettings.YosemiteEasierBackward, R (2, 52, 10), "bZ1P7", null, null, null).WithConstraint(MissionConstraint.TimeLimit(30)));
-		m0.Add (new Mission(1, 8, 1.0f, ZombieDifficulty.Easy, 1, CommonZombieSettings.BusHill1, R (3, 58, 10), "bZ1P8", null, null, null).WithConstraint(MissionConstraint.NoLimbs()));
-		m0.Add (new Mission(1, 9, 1.0f, ZombieDifficulty.Easy, 3, CommonZombieSettings.Desert2, R (2, 44, 10), "bZ1P9", null, null, null));
+		missions.Add(new Mission(1, 1, 1.0f, ZombieDifficulty.Intro, 1, CommonZombieSettings.YosemiteEasier, R (1, 22, 1), "bZ1P1", null, null, null));
+		missions.Add (new Mission(1, 2, 1.0f, ZombieDifficulty.Intro, 2, CommonZombieSettings.BusHill1, R (1, 24, 1), "bZ1P2", null, null, null));
+		missions.Add (new Mission(1, 3, 1.0f, ZombieDifficulty.Intro, 2, CommonZombieSettings.Yosemite1, R (1, 25, 1), "bZ1P3", null, null, null).WithConstraint(MissionConstraint.OnlyHeadshots()));
+		missions.Add (new Mission(1, 4, 1.0f, ZombieDifficulty.Intro, 3, CommonZombieSettings.Desert1, R (2, 36, 10), "bZ1P4", null, null, null).WithDarkness(0.85f));
+		missions.Add (new Mission(1, 5, 1.0f, ZombieDifficulty.Intro, 5, CommonZombieSettings.Desert2, R (2, 41, 10), "bZ1P5", null, null, null).WithConstraint(MissionConstraint.KillNumZoms(3)));
+		missions.Add (new Mission(1, 6, 1.0f, ZombieDifficulty.Easy, 2, CommonZombieSettings.Yosemite1Backward, R (2, 50, 10), "bZ1P6", null, null, null).WithConstraint(MissionConstraint.NoHands()));
+		missions.Add (new Mission(1, 7, 1.0f, ZombieDifficulty.Easy, 2, CommonZombieSettings.YosemiteEasierBackward, R (2, 52, 10), "bZ1P7", null, null, null).WithConstraint(MissionConstraint.TimeLimit(30)));
+		missions.Add (new Mission(1, 8, 1.0f, ZombieDifficulty.Easy, 1, CommonZombieSettings.BusHill1, R (3, 58, 10), "bZ1P8", null, null, null).WithConstraint(MissionConstraint.NoLimbs()));
+		missions.Add (new Mission(1, 9, 1.0f, ZombieDifficulty.Easy, 3, CommonZombieSettings.Desert2, R (2, 44, 10), "bZ1P9", null, null, null));
 		// Survival returns a list of constraints, so WithConstraints is used here, not
 		// WithConstraint.
-		m0.Add (new Mission(1, 10, 1.0f, ZombieDifficulty.Easy, 6, CommonZombieSettings.YosemiteEasier, R (3, 65, 10), "cZ1P10", null, null, null).WithConstraints(MissionConstraint.Survival(40)));
-		m0.Add (new Mission(1, 11, 1.0f, ZombieDifficulty.Easy, 3, CommonZombieSettings.BusHill1, R (3, 66, 10), "bZ1P11", null, null, null).WithConstraint(MissionConstraint.AmmoLimit(10)));
+		missions.Add (new Mission(1, 10, 1.0f, ZombieDifficulty.Easy, 6, CommonZombieSettings.YosemiteEasier, R (3, 65, 10), "cZ1P10", null, null, null).WithConstraints(MissionConstraint.Survival(40)));
+		missions.Add (new Mission(1, 11, 1.0f, ZombieDifficulty.Easy, 3, CommonZombieSettings.BusHill1, R (3, 66, 10), "bZ1P11", null, null, null).WithConstraint(MissionConstraint.AmmoLimit(10)));
 		// Multiple combines the time limit and kill count into one list added in one call.
-		m0.Add (new Mission(1, 12, 1.0f, ZombieDifficulty.Easy, 5, CommonZombieSettings.Desert1, R (3, 70, 10), "bZ1P12", null, null, null).WithConstraints(MissionConstraint.Multiple(MissionConstraint.TimeLimit(45), MissionConstraint.KillNumZoms(3))));
-		m0.Add (new Mission(1, 13, 1.0f, ZombieDifficulty.Easy, 4, CommonZombieSettings.Yosemite1Backward, R (3, 90, 10), "bZ1P13", null, null, null));
-		m0.Add (new Mission(1, 14, 1.0f, ZombieDifficulty.Easy, 4, CommonZombieSettings.YosemiteEasierBackward, R (3, 92, 10), "bZ1P14", null, null, null).WithDarkness(0.9f));
-		m0.Add (new Mission(1, 15, 1.0f, ZombieDifficulty.Medium, 3, CommonZombieSettings.BusHill1, R (5, 103, 10), "bZ1P15", null, null, null));
+		missions.Add (new Mission(1, 12, 1.0f, ZombieDifficulty.Easy, 5, CommonZombieSettings.Desert1, R (3, 70, 10), "bZ1P12", null, null, null).WithConstraints(MissionConstraint.Multiple(MissionConstraint.TimeLimit(45), MissionConstraint.KillNumZoms(3))));
+		missions.Add (new Mission(1, 13, 1.0f, ZombieDifficulty.Easy, 4, CommonZombieSettings.Yosemite1Backward, R (3, 90, 10), "bZ1P13", null, null, null));
+		missions.Add (new Mission(1, 14, 1.0f, ZombieDifficulty.Easy, 4, CommonZombieSettings.YosemiteEasierBackward, R (3, 92, 10), "bZ1P14", null, null, null).WithDarkness(0.9f));
+		missions.Add (new Mission(1, 15, 1.0f, ZombieDifficulty.Medium, 3, CommonZombieSettings.BusHill1, R (5, 103, 10), "bZ1P15", null, null, null));
 		
 		MissionSeries ms = new MissionSeries(
 			MissionSeriesType.NormalProgress,
 			1,
-			m0,
+			missions,
 			"Zone 1 Series"
 		);
 		return ms;
